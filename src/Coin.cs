@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Coin : AbstractButton
+{
+    /// <summary>
+    /// Clicking does nothing here.
+    /// </summary>
+    protected override void ButtonAction()
+    {
+    }
+}
