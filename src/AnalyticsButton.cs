@@ -1,8 +1,12 @@
 using System.Collections.Generic;
+using Analytics;
 using UnityEngine;
+using Zenject;
 
 public class AnalyticsButton : MonoBehaviour
 {
+    [Inject] private readonly IAnalyticsService _analyticsService;
+
     [SerializeField] private tk2dUIItem uiItem;
 
     [SerializeField] private string category;
@@ -29,5 +33,7 @@ public class AnalyticsButton : MonoBehaviour
 
     private void SendYMAnalytics()
     {
+        // A copy, as the service consumes the list it is given.
+        _analyticsService.LogEvent(category, new List<string>(steps));
     }
 }

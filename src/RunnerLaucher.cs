@@ -4,6 +4,11 @@ public enum GoToPatientRunnerType
 {
     Tired,
     Rush,
+    Forward,
+    Demo,
+    Rewind,
+    Back,
+    Fish,
 }
 
 /// <summary>

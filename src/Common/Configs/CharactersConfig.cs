@@ -4,6 +4,7 @@ namespace Common.Configs
   using System.Linq;
   using UnityEngine;
   using Zenject;
+  using CharacterDiseaseConfig = Common.Cycle.GameplayCycleConfig;
 
   /// <summary>
   /// Holds every character/disease pair with its content type and builds play cycles from it.

@@ -1,0 +1,10 @@
+namespace Advertisment
+{
+    public enum AdType
+    {
+        Banner,
+        Banner_top,
+        Rewarded,
+        Banner_bottom = Banner
+    }
+}

@@ -1,0 +1,7 @@
+public enum CharacterEyesState
+{
+    Opened,
+    Opening,
+    Closing,
+    Closed
+}

@@ -1,0 +1,8 @@
+public enum CharacterID
+{
+    Shurup,
+    Gonya,
+    Noodik,
+    Cupcake,
+    Sazhik
+}

@@ -1,0 +1,11 @@
+namespace Common.EyeCheck
+{
+    public enum EyeCheckItemID
+    {
+        Circle,
+        Square,
+        Triangle,
+        Star,
+        Heart
+    }
+}

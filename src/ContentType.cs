@@ -1,0 +1,6 @@
+public enum ContentType
+{
+    Free,
+    Ads,
+    InApp
+}

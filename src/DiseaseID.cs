@@ -1,0 +1,8 @@
+public enum DiseaseID
+{
+    EarHurt,
+    Fever,
+    Snuffle,
+    TiredEyes,
+    ToothPain
+}

@@ -1,0 +1,10 @@
+public enum DiseaseSymptomsID
+{
+    None,
+    HotHead,
+    Sweat,
+    SnuffleNose,
+    TiredEyes,
+    ToothPain,
+    CottonInEar
+}

@@ -1,0 +1,7 @@
+namespace Feedback
+{
+    public interface IFeedbackRequestChecker
+    {
+        bool CheckFeedbackRequest();
+    }
+}

@@ -1,0 +1,7 @@
+public enum GameState
+{
+    Inited,
+    InProgress,
+    Finishing,
+    Ended
+}

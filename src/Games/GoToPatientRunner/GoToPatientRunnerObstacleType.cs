@@ -1,0 +1,11 @@
+namespace Games.GoToPatientRunner
+{
+    public enum GoToPatientRunnerObstacleType
+    {
+        Stump,
+        Stone,
+        Mole,
+        Bush,
+        Plash
+    }
+}

@@ -1,0 +1,7 @@
+namespace Localization
+{
+    public interface ILocalizationController
+    {
+        string GetText(string key);
+    }
+}

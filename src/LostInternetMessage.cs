@@ -1,0 +1,6 @@
+public enum LostInternetMessage
+{
+    none,
+    transition,
+    watchAds
+}

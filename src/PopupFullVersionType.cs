@@ -1,0 +1,6 @@
+public enum PopupFullVersionType
+{
+    Unknown,
+    InAppOnly,
+    WithAds
+}

@@ -1,0 +1,11 @@
+public enum PopupId
+{
+    Win,
+    Tablet,
+    NewItem,
+    Push,
+    Rate,
+    FullVersion,
+    Settings,
+    LostInternet
+}

@@ -1,0 +1,5 @@
+public enum PopupUnlockType
+{
+    Instrument,
+    Product
+}

@@ -1,0 +1,7 @@
+namespace PushNotifications
+{
+    public interface IPushRequestChecker
+    {
+        bool CheckPushRequest();
+    }
+}

@@ -1,0 +1,10 @@
+namespace PushNotifications
+{
+    public class PushController
+    {
+        public void PushRequestConfirm()
+        {
+            StandInPushService.Register(ServicesIds.OneSignalKey);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public enum RunnerEyesState
+{
+    isOpen,
+    isClosing,
+    isClose,
+    isOpening
+}

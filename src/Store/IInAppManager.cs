@@ -1,0 +1,7 @@
+namespace Store
+{
+    public interface IInAppManager
+    {
+        void Connection();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Store
+{
+    public enum InAppProduct
+    {
+        FullVersion
+    }
+}

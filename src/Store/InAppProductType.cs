@@ -1,0 +1,8 @@
+namespace Store
+{
+    public enum InAppProductType
+    {
+        Consumable,
+        NonConsumable
+    }
+}
