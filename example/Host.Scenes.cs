@@ -31,13 +31,29 @@ public static partial class Host
         BuildCollectProduct(scene, ui);
     }
 
+    public static Vector2 ScreenPoint(Vector3 world) => UnityEngine.Camera.main.WorldToScreenPoint(world);
+
     /// <summary>A player's tap: the touch begins over the object's centre and ends a frame later.</summary>
     public static void Tap(Component target)
     {
-        var screen = (Vector2)UnityEngine.Camera.main.WorldToScreenPoint(target.transform.position);
-        Input.SetTouches(new Touch(0, screen, TouchPhase.Began));
-        Engine.Step();
-        Input.SetTouches(new Touch(0, screen, TouchPhase.Ended));
+        var screen = ScreenPoint(target.transform.position);
+        Touch(screen, TouchPhase.Began);
+        Touch(screen, TouchPhase.Ended);
+    }
+
+    /// <summary>A player's drag: pressed over the item, moved over some frames, released over the point.</summary>
+    public static void Drag(Component item, Vector3 to, int frames = 10)
+    {
+        Vector2 from = ScreenPoint(item.transform.position), end = ScreenPoint(to);
+        Touch(from, TouchPhase.Began);
+        for (var i = 1; i <= frames; i++)
+            Touch(Vector2.Lerp(from, end, (float)i / frames), TouchPhase.Moved);
+        Touch(end, TouchPhase.Ended);
+    }
+
+    private static void Touch(Vector2 screen, TouchPhase phase)
+    {
+        Input.SetTouches(new Touch(0, screen, phase));
         Engine.Step();
     }
 
