@@ -22,7 +22,7 @@ public class CatHealingGettingDark : DiseaseBaseStep
 			.OnStart(() => { DOTween.To(x => _camera.ZoomFactor = x, 1f, 4f, 1f); })
 			.OnComplete(() =>
 			{
-				_spritesToShow.ForEach(a => a.SetAlpha(0));
+				_spriteToopacity.ForEach(a => a.SetAlpha(0));
 				_spritesToShow.ForEach(a => a.SetAlpha(1));
 				// The dark overlay fades to 0.79 alpha over 1 s after 0.5 s, inside the 1.5 s
 				// before the step exits.

@@ -12,6 +12,7 @@ public class GoToPatientRunnerCameraFollow : MonoBehaviour
 
     private bool _followByTarget;
     private bool _followBySpeed;
+    private float _speed;
     #endregion
 
     #region .:Methods:.
@@ -39,8 +40,8 @@ public class GoToPatientRunnerCameraFollow : MonoBehaviour
         _inited = true;
     }
     /// <summary>
-    /// Scrolls the camera by itself. The speed argument is not stored, so the camera moves one unit
-    /// per second. The offset is computed but not used in this mode.
+    /// Scrolls the camera by itself at the given speed. The offset is computed but not used in this
+    /// mode.
     /// </summary>
     public void Init(tk2dCamera mainCamera, float speed, Vector3 offset, bool forward)
     {
@@ -48,6 +49,7 @@ public class GoToPatientRunnerCameraFollow : MonoBehaviour
         _forward = forward;
         _mainCamera = mainCamera;
         _followTarget = null;
+        _speed = speed;
 
         if (_forward)
         {
@@ -90,7 +92,7 @@ public class GoToPatientRunnerCameraFollow : MonoBehaviour
         {
             var newCameraPos = _mainCamera.transform.position;
             var dirrection = _forward ? 1 : -1;
-            newCameraPos += Vector3.right * dirrection * Time.deltaTime;
+            newCameraPos += Vector3.right * dirrection * _speed * Time.deltaTime;
             _mainCamera.transform.position = newCameraPos;
         }
     }

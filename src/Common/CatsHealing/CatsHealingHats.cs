@@ -93,7 +93,7 @@ namespace Common.CatsHealing
         {
             if (_ghost != null)
             {
-                Destroy(_ghost);
+                Destroy(_ghost.gameObject);
             }
 
             _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingHats>(this).transform;
