@@ -270,7 +270,8 @@ namespace Common.CollectProduct
             {
                 return;
             }
-            _soundManager.StopSound(SoundKeyType.key, _beginVoice);
+            _voiceStepTutorial.IsEnable = false;
+            _soundManager.StopSound(SoundKeyType.tag, "Collecting");
             _soundManager.StopSound(SoundKeyType.key, _tutor);
             _uiController.SwitchOnMainMenuUI();
             _mainCamera.transform.position = _mainCameraOriginPos;

@@ -33,7 +33,7 @@ namespace Common.ToothRemover
             }
             // The Y recorded here is where the forceps return after every grab, so it must be
             // taken before any vertical tween runs.
-            _forcepsOriginPos = transform.position;
+            _forcepsOriginPos = transform.localPosition;
             ContinueMovement();
         }
 
@@ -145,7 +145,7 @@ namespace Common.ToothRemover
 
         private void ReturnForcepsToOriginPos(System.Action completeCallback)
         {
-            transform.DOMoveY(_forcepsOriginPos.y, _forcepsSpeed).SetSpeedBased().SetEase(Ease.InOutCubic).OnComplete(() => {
+            transform.DOLocalMoveY(_forcepsOriginPos.y, _forcepsSpeed).SetSpeedBased().SetEase(Ease.InOutCubic).OnComplete(() => {
                 completeCallback.Invoke();
             });
         }

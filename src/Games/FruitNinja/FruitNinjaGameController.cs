@@ -71,8 +71,6 @@ namespace Games.FruitNinja
 				_gameTimer += Time.deltaTime;
 				if (_gameTimer >= WIN_TIMER)
 				{
-					// This can fire again on each frame until the state leaves InProgress, so
-					// EndGame may be queued more than once.
 					EndFruitNinja();
 				}
 			}
@@ -83,6 +81,7 @@ namespace Games.FruitNinja
 
 		private void EndFruitNinja()
 		{
+			_gameState = GameState.Finishing;
 			_fruitLaucher.StopLaucher();
 			// The 3 second delay lets fruit already in the air land before the game ends.
 			Invoke("EndGame", 3f);
