@@ -25,7 +25,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; }
         public static SystemLanguage systemLanguage { get; set; }
         public static int targetFrameRate { get; set; }
-        public static bool isEditor => false;
         public static string version { get; set; }
         public static string identifier { get; set; }
         // Stand-in only: set by Quit().
@@ -56,16 +55,13 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         public static void Log(object message) => Write(message, LogType.Log);
         public static void Log(object message, Object context) => Write(message, LogType.Log);
         public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogWarning(object message, Object context) => Write(message, LogType.Warning);
-        public static void LogWarningFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
         public static void LogError(object message, Object context) => Write(message, LogType.Error);
-        public static void LogErrorFormat(string format, params object[] args) => Write(string.Format(format, args), LogType.Error);
         public static void LogException(Exception exception) => LogException(exception, null);
         public static void LogException(Exception exception, Object context)
         {
@@ -86,7 +82,6 @@ namespace UnityEngine
     {
         public static string deviceModel => "StandIn Phone";
         public static string operatingSystem => "Android OS 13 / API-33 (stand-in)";
-        public static string deviceUniqueIdentifier => "00000000-0000-0000-0000-00000000cafe";
     }
 
     public static class Screen
@@ -102,12 +97,9 @@ namespace UnityEngine
         static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => _values[key] = value;
         public static void SetFloat(string key, float value) => _values[key] = value;
-        public static void SetString(string key, string value) => _values[key] = value ?? "";
         public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => _values.ContainsKey(key);
-        public static void DeleteKey(string key) => _values.Remove(key);
         public static void DeleteAll() => _values.Clear();
         public static void Save() { }
     }

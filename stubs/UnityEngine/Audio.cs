@@ -10,7 +10,6 @@ namespace UnityEngine
         public float length => m_Length;
         public int samples => (int)(m_Length * frequency);
         public int frequency => 44100;
-        public int channels => 1;
         // Stand-in factory: a silent clip of the given length in seconds.
         public static AudioClip Create(string name, float length) => new AudioClip { name = name, m_Length = length };
     }
@@ -36,7 +35,6 @@ namespace UnityEngine
         public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool ignoreListenerPause { get; set; }
         public float time { get => _time; set => _time = value; }
         public bool isPlaying => (_playing && !_paused) || _oneShots.Count > 0;

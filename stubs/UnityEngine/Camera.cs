@@ -26,15 +26,11 @@ namespace UnityEngine
                 return first;
             }
         }
-        public static Camera[] allCameras => All.FindAll(c => c.isActiveAndEnabled).ToArray();
 
         public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
         public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

@@ -287,8 +287,6 @@ namespace UnityEngine
         internal static bool InFixed;
         static float _deltaTime, _unscaledDeltaTime;
         public static float time => (float)_time;
-        public static float unscaledTime => (float)_unscaledTime;
-        public static float realtimeSinceStartup => (float)_unscaledTime;
         public static float deltaTime => InFixed ? fixedDeltaTime : _deltaTime;
         public static float unscaledDeltaTime => _unscaledDeltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;

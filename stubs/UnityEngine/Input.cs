@@ -40,7 +40,6 @@ namespace UnityEngine
         public static int touchCount => _touches.Length;
         public static Touch[] touches => (Touch[])_touches.Clone();
         public static Touch GetTouch(int index) => _touches[index];
-        public static bool GetKey(KeyCode key) => _held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && _mouseHeld;

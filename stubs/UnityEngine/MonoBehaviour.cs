@@ -58,7 +58,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
         public void StopCoroutine(IEnumerator routine) => Coroutine.StopWhere(this, c => c._routine == routine);
         public void StopCoroutine(string methodName) => Coroutine.StopWhere(this, c => c._methodName == methodName);
-        public void StopAllCoroutines() => Coroutine.StopAll(this);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);

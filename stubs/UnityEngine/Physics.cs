@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public abstract class Collider : Component
@@ -74,8 +73,6 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get => m_Mass; set => m_Mass = value; }
-        public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)

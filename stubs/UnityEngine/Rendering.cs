@@ -22,12 +22,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private int m_SortingOrder;
-        [SerializeField] private string m_SortingLayerName = "Default";
         public bool enabled { get => m_Enabled; set { if (m_Enabled == value) return; m_Enabled = value; Engine.Sync(this); } }
-        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
-        public bool isVisible => m_Enabled && _gameObject._activeInHierarchy;
         internal override bool EnabledFlag => m_Enabled;
     }
 
@@ -37,11 +32,8 @@ namespace UnityEngine
     {
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_FlipX, m_FlipY;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
-        public bool flipX { get => m_FlipX; set => m_FlipX = value; }
-        public bool flipY { get => m_FlipY; set => m_FlipY = value; }
     }
 
     public class Animator : Behaviour
@@ -54,8 +46,6 @@ namespace UnityEngine
         public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => _params[name] = value;
         public float GetFloat(string name) => _params.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => _params[name] = value;
-        public int GetInteger(string name) => _params.TryGetValue(name, out var v) && v is int i ? i : 0;
         // A trigger stays set until ResetTrigger (GetBool reads it).
         public void SetTrigger(string name) => _params[name] = true;
         public void ResetTrigger(string name) => _params[name] = false;
@@ -92,7 +82,6 @@ namespace UnityEngine
         }
         public void Pause() { if (_playing) _paused = true; }
         public void Clear() => particleCount = 0;
-        public void Emit(int count) => particleCount += count;
         IEnumerable<ParticleSystem> Children()
         {
             foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p;

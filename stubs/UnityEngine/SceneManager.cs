@@ -18,9 +18,6 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData _data;
         internal Scene(SceneData data) => _data = data;
         public string name => _data?.Name;
-        public int buildIndex => _data?.BuildIndex ?? -1;
-        public bool isLoaded => _data != null && _data.Loaded;
-        public bool IsValid() => _data != null;
         public GameObject[] GetRootGameObjects()
         {
             var l = new List<GameObject>();

@@ -51,7 +51,6 @@ namespace UnityEngine
         public Transform parent { get => _parent; set => SetParent(value); }
         public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
         public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -88,15 +87,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent == null) return;
-            var l = _parent._children;
-            Engine.RemoveRef(l, this);
-            l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-        }
-
         // Index-based like Unity's: children moved away while iterating are skipped.
         public IEnumerator GetEnumerator()
         {
