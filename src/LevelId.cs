@@ -10,5 +10,5 @@ public enum LevelId
     SajikRoom,
     CatsHealing,
     CycleResultScene,
-    CycleResultRewindScene
+    CycleResultRewindScene = CatsHealing
 }

@@ -90,8 +90,9 @@ public class RunnerTests : GameTest
     }
 
     [Fact]
-    public void RewindRunRunsBackWithTheMotherToTheRewindResultScene()
+    public void RewindRunRunsBackWithTheMotherIntoTheCatsHealing()
     {
+        Engine.RegisterScene(LevelId.CatsHealing.ToString(), CatsScene.Build);
         Start(GoToPatientRunnerType.Rewind);
         Assert.Contains("Sound: v_runner_bck_begin", Log);
         Assert.True(((GameObject)Get(Bar, "_mamaIcon")).activeSelf);
@@ -108,6 +109,9 @@ public class RunnerTests : GameTest
         Assert.DoesNotContain("Sound: v_runner_end", Log);
         Assert.Equal(new[] { "start_L_8", "Time_to_finish_L_8" }, GameEvents);
         CloseWinPopupLoads(LevelId.CycleResultRewindScene);
+        RunUntil(() => Find<Common.CatsHealing.CatsHealingGameController>()?.GameState == GameState.InProgress);
+        Assert.Equal(LevelId.CatsHealing, Find<LevelChanger>().CurrentLevel);
+        Assert.True(Find<TutorialController>().enabled);
     }
 
     [Fact]
