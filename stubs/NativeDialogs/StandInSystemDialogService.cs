@@ -1,5 +1,5 @@
 // Stand-in for the OS's native alert dialog (not rebuilt): logs each dialog and keeps it open until the host or a test
-// presses one of its buttons or cancels it (the back key), which runs that action.
+// presses one of its buttons, which runs that button's action.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,8 +23,6 @@ public class StandInSystemDialogService : ISystemDialogService
     public static void PressButton(int index) => Close("button " + Current.Buttons[index].Text, Current.Buttons[index].OnClick);
 
     public static void PressButton(string text) => PressButton(Current.Buttons.FindIndex(b => b.Text == text));
-
-    public static void Cancel() => Close("cancelled", Current.OnCancel);
 
     private static void Close(string what, System.Action action)
     {

@@ -8,13 +8,6 @@ namespace UnityEngine
     public enum LogType { Error, Assert, Warning, Log, Exception }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum SystemLanguage
-    {
-        Arabic = 1, Chinese = 6, Czech = 7, Danish = 8, Dutch = 9, English = 10, Finnish = 13, French = 14, German = 15,
-        Greek = 16, Hebrew = 17, Hungarian = 18, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Norwegian = 25,
-        Polish = 26, Portuguese = 27, Romanian = 28, Russian = 30, Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37,
-        Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
-    }
 
     public static class Application
     {
@@ -23,10 +16,8 @@ namespace UnityEngine
 
         public static NetworkReachability internetReachability { get; set; }
         public static RuntimePlatform platform { get; set; }
-        public static SystemLanguage systemLanguage { get; set; }
         public static int targetFrameRate { get; set; }
         public static string version { get; set; }
-        public static string identifier { get; set; }
         // Stand-in only: set by Quit().
         public static bool QuitRequested { get; private set; }
 
@@ -46,9 +37,8 @@ namespace UnityEngine
         {
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             platform = RuntimePlatform.Android;
-            systemLanguage = SystemLanguage.English;
             targetFrameRate = -1;
-            version = "1.0"; identifier = "com.standin.game";
+            version = "1.0";
             QuitRequested = false;
         }
     }
@@ -88,8 +78,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi { get; set; } = 320f;
-        internal static void ResetAll() { width = 1920; height = 1080; dpi = 320f; }
+        internal static void ResetAll() { width = 1920; height = 1080; }
     }
 
     public static class PlayerPrefs

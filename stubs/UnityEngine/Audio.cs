@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio (engine not rebuilt): AudioClip (a name and a length; no samples), AudioSource that
-// "plays" a clip for its length on the engine loop, and the global AudioListener volume/pause.
+// "plays" a clip for its length on the engine loop, and the global AudioListener volume.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,8 +8,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Length = 1f;
         public float length => m_Length;
-        public int samples => (int)(m_Length * frequency);
-        public int frequency => 44100;
         // Stand-in factory: a silent clip of the given length in seconds.
         public static AudioClip Create(string name, float length) => new AudioClip { name = name, m_Length = length };
     }
@@ -17,7 +15,6 @@ namespace UnityEngine
     public static class AudioListener
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -26,7 +23,6 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Loop, m_Mute, m_PlayOnAwake = true;
         [SerializeField] private float m_Volume = 1f, m_Pitch = 1f;
-        readonly List<float> _oneShots = new List<float>();
         bool _playing, _paused;
         float _time;
 
@@ -35,9 +31,8 @@ namespace UnityEngine
         public bool mute { get => m_Mute; set => m_Mute = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
-        public bool ignoreListenerPause { get; set; }
         public float time { get => _time; set => _time = value; }
-        public bool isPlaying => (_playing && !_paused) || _oneShots.Count > 0;
+        public bool isPlaying => _playing && !_paused;
 
         public void Play()
         {
@@ -45,11 +40,9 @@ namespace UnityEngine
             _playing = true; _paused = false; _time = 0;
         }
         public void Play(ulong delay) => Play();
-        public void Stop() { _playing = _paused = false; _time = 0; _oneShots.Clear(); }
+        public void Stop() { _playing = _paused = false; _time = 0; }
         public void Pause() { if (_playing) _paused = true; }
         public void UnPause() => _paused = false;
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null && isActiveAndEnabled) _oneShots.Add(clip.length); }
 
         internal override void EngineAttach() => All.Add(this);
         internal override void EngineDetach() => Engine.RemoveRef(All, this);
@@ -60,9 +53,7 @@ namespace UnityEngine
         {
             foreach (var s in All)
             {
-                if (AudioListener.pause && !s.ignoreListenerPause) continue;
                 float step = dt * s.m_Pitch;
-                for (int i = s._oneShots.Count - 1; i >= 0; i--) if ((s._oneShots[i] -= step) <= 0) s._oneShots.RemoveAt(i);
                 if (!s._playing || s._paused) continue;
                 s._time += step;
                 float len = s.m_Clip != null ? s.m_Clip.length : 0;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types (engine not rebuilt): Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, WaitUntil and WaitWhile, run on the engine loop.
+// WaitForEndOfFrame, WaitForFixedUpdate and CustomYieldInstruction, run on the engine loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,18 +22,6 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) => _predicate = predicate;
-        public override bool keepWaiting => !_predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) => _predicate = predicate;
-        public override bool keepWaiting => _predicate();
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public static event Action Resetting;
         public static event Action<float> Updated;
-        public static event Action<float> FixedUpdated;
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
@@ -37,7 +36,7 @@ namespace UnityEngine
             _fixedAccumulator = 0;
             SceneManager.ResetAll();
             Time.ResetAll(); Input.ResetAll(); PlayerPrefs.DeleteAll(); Screen.ResetAll(); Application.ResetAll();
-            Physics.ResetAll(); AudioListener.volume = 1f; AudioListener.pause = false; Resources.ResetAll();
+            Physics.ResetAll(); AudioListener.volume = 1f; Resources.ResetAll();
             Random.InitState(0);
             Resetting?.Invoke();
         }
@@ -61,7 +60,6 @@ namespace UnityEngine
                     {
                         foreach (var b in Behaviours.ToArray()) if (b._running && b._started && b._fixedUpdate != null) Call(b._fixedUpdate);
                         Physics.Simulate(Time.fixedDeltaTime);
-                        Raise(FixedUpdated, Time.fixedDeltaTime);
                         Coroutine.Resume(Coroutine.Wait.Fixed);
                     }
                     finally { Time.InFixed = false; }
@@ -265,9 +263,6 @@ namespace UnityEngine
             _invokes.Add(new InvokeEntry { Owner = owner, Name = name, At = Time._time + time, Rate = rate });
         internal static void CancelInvokes(MonoBehaviour owner, string name) =>
             _invokes.RemoveAll(i => i.Owner == (object)owner && (name == null || i.Name == name));
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            _invokes.Exists(i => i.Owner == (object)owner && (name == null || i.Name == name));
-
         static void RunInvokes()
         {
             foreach (var i in _invokes.ToArray())

@@ -33,7 +33,6 @@ namespace UnityEngine
         public Transform transform => _transform;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeInHierarchy;
         public Scene scene => new Scene(_transform.root.gameObject._scene);

@@ -63,7 +63,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvokes(this, methodName ?? "");
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
     }
 
     // The lifecycle methods a script type declares, found once per type.

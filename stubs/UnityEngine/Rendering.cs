@@ -40,16 +40,13 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> _params = new Dictionary<string, object>();
         public float speed { get; set; } = 1f;
-        public string CurrentState { get; private set; } = "";
 
         public void SetBool(string name, bool value) => _params[name] = value;
         public bool GetBool(string name) => _params.TryGetValue(name, out var v) && v is bool b && b;
         public void SetFloat(string name, float value) => _params[name] = value;
         public float GetFloat(string name) => _params.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        // A trigger stays set until ResetTrigger (GetBool reads it).
+        // A trigger stays set (GetBool reads it).
         public void SetTrigger(string name) => _params[name] = true;
-        public void ResetTrigger(string name) => _params[name] = false;
-        public void Play(string stateName) => CurrentState = stateName;
     }
 
     public class ParticleSystem : Component

@@ -36,7 +36,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
 
         static readonly List<string> _names = new List<string>();
         static readonly Dictionary<string, Action> _builders = new Dictionary<string, Action>();
@@ -74,7 +73,6 @@ namespace UnityEngine.SceneManagement
             foreach (var go in Engine.Objects.ToArray())
                 if (go._transform._parent == null && go._scene != DontDestroyScene && !go._destroyed) Engine.DestroyNow(go);
             old.Loaded = false;
-            Engine.Raise(sceneUnloaded, new Scene(old));
             bool known = _builders.TryGetValue(sceneName, out var build);
             ActiveData = new SceneData { Name = sceneName, BuildIndex = known ? _names.IndexOf(sceneName) : -1 };
             if (!known) Debug.LogWarning("Scene '" + sceneName + "' couldn't be loaded because it has not been registered (empty scene).");
@@ -94,7 +92,7 @@ namespace UnityEngine.SceneManagement
         internal static void ResetAll()
         {
             _names.Clear(); _builders.Clear(); _pending.Clear(); _loading = false;
-            sceneLoaded = null; sceneUnloaded = null;
+            sceneLoaded = null;
             ActiveData = new SceneData { Name = "", BuildIndex = -1 };
         }
     }
