@@ -25,8 +25,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>(), _down = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
-        static readonly List<(KeyCode key, bool held)> _pendingKeys = new List<(KeyCode, bool)>();
+        static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
+        static readonly List<KeyCode> _pendingKeys = new List<KeyCode>();
         static Touch[] _touches = new Touch[0], _pendingTouches;
 
         public static bool multiTouchEnabled { get; set; } = true;
@@ -34,37 +34,33 @@ namespace UnityEngine
         public static int touchCount => _touches.Length;
         public static Touch[] touches => (Touch[])_touches.Clone();
         public static Touch GetTouch(int index) => _touches[index];
-        public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
 
-        // Host side (stand-in only): each applies at the next Engine.Step; held states persist until changed.
-        public static void SetKeyUp(KeyCode key) => _pendingKeys.Add((key, false));
+        // Host side (stand-in only): a key released at the next Engine.Step.
+        public static void SetKeyUp(KeyCode key) => _pendingKeys.Add(key);
         // The touches of the next frame only.
         public static void SetTouches(params Touch[] touches) => _pendingTouches = touches ?? new Touch[0];
 
         internal static void BeginFrame()
         {
-            foreach (var (key, held) in _pendingKeys)
-            {
-                if (held && _held.Add(key)) _down.Add(key);
-                else if (!held && (_held.Remove(key) || !_down.Contains(key))) _up.Add(key);
-            }
+            _up.UnionWith(_pendingKeys);
             _pendingKeys.Clear();
             if (_pendingTouches != null) { _touches = _pendingTouches; _pendingTouches = null; }
         }
 
         internal static void EndFrame()
         {
-            _down.Clear(); _up.Clear();
+            _up.Clear();
             _touches = new Touch[0];
         }
 
         internal static void ResetAll()
         {
-            _held.Clear(); _pendingKeys.Clear(); _pendingTouches = null;
+            _pendingKeys.Clear(); _pendingTouches = null;
             multiTouchEnabled = true;
             EndFrame();
         }
