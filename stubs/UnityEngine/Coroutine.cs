@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types (engine not rebuilt): Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, WaitForFixedUpdate and CustomYieldInstruction, run on the engine loop.
+// WaitForEndOfFrame and WaitForFixedUpdate, run on the engine loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,17 +16,9 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Routine, Custom }
+        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Routine }
         internal static readonly List<Coroutine> All = new List<Coroutine>();
 
         internal MonoBehaviour _owner;
@@ -37,7 +29,6 @@ namespace UnityEngine
         int _frame;
         double _resumeAt;
         Coroutine _waitFor;
-        CustomYieldInstruction _custom;
 
         Coroutine() { }
 
@@ -70,7 +61,6 @@ namespace UnityEngine
                     case WaitForEndOfFrame _: _wait = Wait.EndOfFrame; if (!Engine.InStep || Engine.EndOfFrame) _frame++; return;
                     case WaitForFixedUpdate _: _wait = Wait.Fixed; return;
                     case Coroutine co: if (co._done) continue; _wait = Wait.Routine; _waitFor = co; return;
-                    case CustomYieldInstruction cy: _wait = Wait.Custom; _custom = cy; return;
                     case IEnumerator e:
                         var child = Start(_owner, e, null);
                         if (child == null || child._done) continue;
@@ -97,8 +87,7 @@ namespace UnityEngine
             {
                 if (c._done) continue;
                 bool go = phase == Wait.Frame ? Time.frameCount > c._frame && (c._wait == Wait.Frame
-                        || c._wait == Wait.Seconds && Time._time + 1e-6 >= c._resumeAt
-                        || c._wait == Wait.Custom && !c._custom.keepWaiting)
+                        || c._wait == Wait.Seconds && Time._time + 1e-6 >= c._resumeAt)
                     : c._wait == phase && (phase != Wait.EndOfFrame || Time.frameCount >= c._frame);
                 if (go) c.Advance();
             }
