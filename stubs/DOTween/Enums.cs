@@ -6,5 +6,5 @@ namespace DG.Tweening
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, Sidescroller2D }
     public enum RotateMode { Fast, LocalAxisAdd }
-    public enum UpdateType { Normal, Late, Fixed }
+    public enum UpdateType { Normal, Fixed }
 }

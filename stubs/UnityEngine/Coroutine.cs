@@ -1,5 +1,5 @@
-// Stand-in for Unity's coroutine types (engine not rebuilt): Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame and WaitForFixedUpdate, run on the engine loop.
+// Stand-in for Unity's coroutine types (engine not rebuilt): Coroutine, YieldInstruction, WaitForSeconds
+// and WaitForEndOfFrame, run on the engine loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,11 +14,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) => _seconds = seconds;
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Routine }
+        internal enum Wait { Frame, Seconds, EndOfFrame, Routine }
         internal static readonly List<Coroutine> All = new List<Coroutine>();
 
         internal MonoBehaviour _owner;
@@ -59,7 +58,6 @@ namespace UnityEngine
                 {
                     case WaitForSeconds w: _wait = Wait.Seconds; _resumeAt = Time._time + w._seconds; return;
                     case WaitForEndOfFrame _: _wait = Wait.EndOfFrame; if (!Engine.InStep || Engine.EndOfFrame) _frame++; return;
-                    case WaitForFixedUpdate _: _wait = Wait.Fixed; return;
                     case Coroutine co: if (co._done) continue; _wait = Wait.Routine; _waitFor = co; return;
                     case IEnumerator e:
                         var child = Start(_owner, e, null);

@@ -60,7 +60,6 @@ namespace UnityEngine
                     {
                         foreach (var b in Behaviours.ToArray()) if (b._running && b._started && b._fixedUpdate != null) Call(b._fixedUpdate);
                         Physics.Simulate(Time.fixedDeltaTime);
-                        Coroutine.Resume(Coroutine.Wait.Fixed);
                     }
                     finally { Time.InFixed = false; }
                 }
