@@ -100,7 +100,7 @@ public class BaloonEmitter : MonoBehaviour
             baloon.transform.DOKill(true);
             popEffect.Play();
 
-            _soundManager.PlaySfx("baloon_pop");
+            _soundManager.PlaySfx(_baloonPopSound);
 
             if (_onPop != null)
             {

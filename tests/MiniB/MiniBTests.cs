@@ -177,7 +177,7 @@ public class MiniBTests : MiniBTest
         var (at, effect) = (baloon.transform.position, baloon.Color == Color.red ? "PopRed(Clone)" : "PopGreen(Clone)");
         Host.Tap(baloon);
         Assert.Equal(1, pops);
-        Assert.True(Played("baloon_pop"));
+        Assert.True(Played("s_ballon_smash"));
         Assert.False(baloon.gameObject.activeSelf);
         var pop = All<ParticleSystem>().Single(p => p.name == effect);
         Assert.Equal(at.x, pop.transform.position.x);

@@ -140,4 +140,17 @@ public class RunnerTests : GameTest
         Assert.False(Melody.isPlaying);
         Assert.True(Hint.activeSelf);
     }
+
+    [Fact]
+    public void TapDuringAJumpStartedOnArrivalCountsTowardTheSpeed()
+    {
+        Start(GoToPatientRunnerType.Demo);
+        var stop = Obstacles.OfType<GoToPatientRunnerObstacleJumpOverController>().First().StopPoint.position.x;
+        Tap(Button);
+        Tap(Button);
+        RunUntil(() => Runners.transform.position.x > stop + 0.5f, 20);
+        Tap(Button);
+        Engine.Run(0.5f);
+        Assert.Equal(0.75f, Runners.CurrentSpeedCoef);
+    }
 }

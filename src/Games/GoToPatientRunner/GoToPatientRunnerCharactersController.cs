@@ -306,6 +306,7 @@ namespace Games.GoToPatientRunner
                 // for a tap.
                 if (_currentSpeedCoef > 0.01f)
                 {
+                    _charactersNearObstacle = false;
                     _currentObstacle.OvercomeObstacle(this, RunToNextObstacle);
                     if (_currentSpeedCoef < .1f) CurrentSpeedCoef = .1f;
                 }
