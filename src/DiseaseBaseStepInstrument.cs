@@ -95,13 +95,19 @@ public class DiseaseBaseStepInstrument : DiseaseBaseStep
         }
         else
         {
-            // Without an opening line, EnableInstument and the begin hints are not called on this
-            // path.
+            // Without an opening line, the step and its instrument start at once.
             base.StepEnter();
             _healingCase.InitInstruments(new List<HealingInstrumentID> { _instrument.InstrumentId });
             _instrument.InstrumentTarget = _target;
+            _instrument.EnableInstument();
 
             _target.gameObject.SetActive(true);
+
+            // Tutor lines on begin
+            if(_beginTutorLines != null)
+            {
+                _voiceStepTutorial.SetTutorialLines(_beginTutorLines);
+            }
         }
     }
 

@@ -50,6 +50,8 @@ public class DiseaseClickingInstument : DiseaseBaseInstrument
     {
         base.StartHealing(target);
 
+        // Each healing counts its taps from zero.
+        _currentClicks = 0;
         Collider.enabled = false;
 
         _clickingZone.gameObject.SetActive(true);
@@ -62,7 +64,6 @@ public class DiseaseClickingInstument : DiseaseBaseInstrument
 
     protected void ClickCalc()
     {
-        // The count is never reset, so the required number of taps only fires once per instance.
         if (++_currentClicks == _clicks)
         {
             ClicksFilled();

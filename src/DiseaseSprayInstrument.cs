@@ -24,7 +24,8 @@ public class DiseaseSprayInstrument : DiseaseBaseInstrument {
         // DiseaseMultyWpInstrumentTarget; any other target type throws here.
         base.StartCoroutine(HealingCorountine((DiseaseMultyWpInstrumentTarget) target));
         // Loops forever as a yoyo pulse, e.g. a local scale of 1 swings between 1 and 1.3 each
-        // second.
+        // second; the pulse of an earlier healing is killed first.
+        _clickingZone.DOKill();
         _clickingZone.DOScale(_clickingZone.localScale.x * 1.3f, 1).SetLoops(-1, LoopType.Yoyo);
     }
 

@@ -25,7 +25,8 @@ public class EarsDropsInstrument : DiseaseBaseInstrument
     {
         StartCoroutine(HealingCorountine((DiseaseMultyWpInstrumentTarget) target));
         // The zone pulses between its current size and 1.3 times it, one second each way, with no
-        // end to the loop.
+        // end to the loop; the pulse of an earlier healing is killed first.
+        _clickingZone.DOKill();
         _clickingZone.DOScale(_clickingZone.localScale.x * 1.3f, 1).SetLoops(-1, LoopType.Yoyo);
     }
 

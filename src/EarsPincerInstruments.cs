@@ -34,6 +34,7 @@ public class EarsPincerInstruments : DiseaseBaseInstrument
         _wps = _target.Wps;
         _cotton = _target.Cotton;
 
+        _targetClick.DOKill();
         _targetClick.DOScale(_targetClick.localScale.x * 1.3f, 1).SetLoops(-1,LoopType.Yoyo);
         _targetClickItem.OnClick += ClickTarget;
         var wpPos = _wps[0].position;
@@ -72,6 +73,7 @@ public class EarsPincerInstruments : DiseaseBaseInstrument
         {
             yield return null;
         }
+        _targetClickItem.OnClick -= ClickTarget;
         _targetClick.gameObject.SetActive(false);
         _isClicked = false;
         transform.DOMove(_wps[1].position, 0.7f).OnComplete(() =>

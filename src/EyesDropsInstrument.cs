@@ -23,6 +23,7 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
     protected override void StartHealing(DiseaseBaseInstrumentTarget target)
     {
         StartCoroutine(HealingCorountine((DiseaseMultyWpInstrumentTarget) target));
+        _clickingZone.DOKill();
         _clickingZone.DOScale(_clickingZone.localScale.x * 1.3f, 1).SetLoops(-1, LoopType.Yoyo);
     }
 

@@ -109,14 +109,14 @@ public class HealingCase : MonoBehaviour
             return;
         }
 
-        // When already hiding, the call is queued and also continues below. The instruments may be
-        // set twice.
+        // When already hiding, the call is queued and applied once the case is hidden.
         if (_isHiding)
         {
             _onHide = delegate
             {
                 InitInstruments(instruments);
             };
+            return;
         }
 
         _healingInstruments.ForEach(instrument =>
@@ -155,6 +155,9 @@ public class HealingCase : MonoBehaviour
             return;
         }
 
+        // Marked at once, so a Hide or InitInstruments in the same frame sees the slide-in.
+        _isShowing = true;
+
         // The tween is speed-based at 10 units per second, so its duration grows with distance.
         transform.DOMove(_showPivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnStart(() =>
        {
@@ -180,6 +183,9 @@ public class HealingCase : MonoBehaviour
             transform.DOKill();
             _isShowing = false;
         }
+
+        _showing = false;
+        _isHiding = true;
 
         transform.DOMove(_hidePivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnStart(() =>
        {

@@ -48,7 +48,8 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
         
         _wps = _target.SpraingPoints;
         
-        // Endless pulse on the click target; nothing shown here stops it.
+        // Endless pulse on the click target; the pulse of an earlier run is killed first.
+        _targetClick.DOKill();
         _targetClick.DOScale(_targetClick.localScale.x * 1.3f, 1)
             .SetLoops(-1, LoopType.Yoyo);
         
@@ -58,13 +59,8 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
     private IEnumerator HealingCorountine()
     {
         _miniGame.gameObject.SetActive(true);
-        // Adds a new handler on each healing run without removing the old one, so handlers pile up
-        // over repeated runs.
-        _miniGame.OnGameEnd += () =>
-        {
-            _targetClick.position = _wps[0].position;
-            _targetClick.gameObject.SetActive(true);
-        };
+        // Added on each healing run and removed when it runs, so handlers do not pile up.
+        _miniGame.OnGameEnd += ShowTargetClick;
         _miniGame.StartGame();
 
         _isClicked = false;
@@ -73,8 +69,7 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
         _toothonChar.gameObject.SetActive(false);
         _tooth.gameObject.SetActive(true);
 
-        // Subscribed on every run and never removed, so later runs fire ClickTarget more than
-        // once.
+        // Subscribed on every run and removed once the target is tapped.
         _targetClickItem.OnClick += ClickTarget;
 
         _targetClick.position = _wps[0].position;
@@ -88,6 +83,7 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
             yield return null;
         }
 
+        _targetClickItem.OnClick -= ClickTarget;
         _targetClick.gameObject.SetActive(false);
 
         _isClicked = false;
@@ -108,6 +104,13 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
                             .OnComplete(EndHealing);
                     });
             });
+    }
+
+    private void ShowTargetClick()
+    {
+        _miniGame.OnGameEnd -= ShowTargetClick;
+        _targetClick.position = _wps[0].position;
+        _targetClick.gameObject.SetActive(true);
     }
 
     private void ClickTarget()

@@ -39,10 +39,8 @@ public class VoiceStepTutorialController : MonoBehaviour
 
     public void SetTutorialLines(List<string> lines)
     {
-        // Clearing the playing flag and timer here makes the new lines start from a full idle
-        // wait, even if an old line was still playing.
-        _isPlaying = false;
-        ResetTimer();
+        // A line still playing is stopped, so the new lines start from a full idle wait.
+        StopVoiceLine();
         _tutorialLine = lines;
         _isEnable = true;
     }

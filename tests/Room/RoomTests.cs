@@ -124,13 +124,34 @@ public class RoomTests : GameTest
     {
         RoomScene.Register(LevelId.ShurupRoom, DiseaseID.TiredEyes, new[] { H.EyesDrops }, new[] { H.EarsDrops }, new[] { H.Spray });
         Load(LevelId.ShurupRoom);
+        // A step with no opening line starts at once, with its instrument and hints as after one.
+        Host.Set(All<DiseaseBaseStepInstrument>().Single(s => (H)Host.Get(s, "_instrumentId") == H.Spray), "_beginLine", "");
         var hurt = ((GameObject)Host.Get(R.Eyes, "_hurtClosedEyes")).transform;
         var hurts = 0;
         Assert.Equal(2, Heal(H.EyesDrops));
         Watch(() => hurts += hurt.gameObject.activeInHierarchy && hurt.parent.gameObject.activeInHierarchy ? 1 : 0, () => Assert.Equal(2, Heal(H.EarsDrops)));
         Assert.True(hurts > 0);
+        RunUntil(() => R.Tools[H.Spray].InstrumentTarget != null);
+        Assert.True(Find<VoiceStepTutorialController>().IsEnable);
+        Assert.All(R.Pupils, p => Assert.Same(Host.Get(R.Tools[H.Spray], "_pupilTarget"), Host.Get(p, "_target")));
         Assert.Equal(2, Heal(H.Spray));
         Assert.False(hurt.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void InstrumentsAskedForWhileTheCaseSlidesOutComeWithItsNextSlideIn()
+    {
+        RoomScene.Register(LevelId.ShurupRoom, DiseaseID.TiredEyes, new[] { H.EyesDrops });
+        Load(LevelId.ShurupRoom);
+        RunUntil(() => R.Tools[H.EyesDrops].InstrumentTarget != null && Idle(R.Case));
+        R.Case.Hide();
+        Engine.Step();
+        R.Case.InitInstruments(new List<H> { H.Tea });
+        Assert.True(R.Tools[H.EyesDrops].gameObject.activeSelf);
+        RunUntil(() => R.Case.transform.position.y == -8);
+        Assert.True(R.Tools[H.Tea].gameObject.activeSelf);
+        RunUntil(() => Idle(R.Case));
+        Assert.Equal(-3.5f, R.Case.transform.position.y);
     }
 
     [Fact]
