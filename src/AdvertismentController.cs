@@ -122,7 +122,7 @@ public class AdvertismentController : MonoBehaviour, IInitializable, IDisposable
     {
         // Unlike Show, this does not consult AdsDisabled. It returns false when there is no
         // behavior or the type is not available.
-        if (adType == AdType.Banner || adType == AdType.Banner || !CheckAdBehavior() || !IsAvailable(adType))
+        if (adType == AdType.Banner || adType == AdType.Banner_top || !CheckAdBehavior() || !IsAvailable(adType))
             return false;
 
         return _adBehavior.Show(adType, tag);

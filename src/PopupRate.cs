@@ -156,6 +156,6 @@ public class PopupRate : PopupScreenWindow
 
 	private void OnClose(System.Action callback)
 	{
-		base.OnHide(callback);
+		base.OnHide(callback + _closeAction);
 	}
 }

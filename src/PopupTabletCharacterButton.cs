@@ -115,7 +115,7 @@ public class PopupTabletCharacterButton : AbstractButton
     {
         _iconComplete.DOScale(1.3f, 1).SetEase(Ease.InCubic).SetDelay(1);
         _iconCompleteSprite.SetAlpha(1, 1).SetEase(Ease.Linear).SetDelay(1).OnComplete(() => SoundPlayer.PlaySfx("tap_good", string.Empty, null, false, false));
-        _char.DOScale(new Vector3(1f, 0.06f, 1f), 0.1f).SetEase(Ease.OutCubic).SetDelay(2).OnComplete(() => _bg.transform.DOScale(Vector3.zero, 0.1f));
+        _char.DOScale(new Vector3(1f, 0.06f, 1f), 0.1f).SetEase(Ease.OutCubic).SetDelay(2).OnComplete(() => _char.DOScale(Vector3.zero, 0.1f));
         _bg.transform.DOScale(new Vector3(1f, 0.06f, 1f), 0.1f).SetEase(Ease.OutCubic).SetDelay(2).OnComplete(() =>
         {
             _bg.transform.DOScale(Vector3.zero, 0.1f);

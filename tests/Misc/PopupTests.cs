@@ -89,10 +89,12 @@ public class PopupTests : MiscTest
         Assert.Null(Dialog);
         Assert.False(Resolve<RateController>().IsVotingAvailibale.Value);
 
-        Host.Tap(Show<PopupRate>(PopupId.Rate).CloseButton);
+        var closed = 0;
+        Host.Tap(Show<PopupRate>(PopupId.Rate, new System.Action(() => closed++)).CloseButton);
         StandInSystemDialogService.PressButton("Yes");
         Engine.Run(1f);
         Assert.Null(Find<PopupRate>());
+        Assert.Equal(1, closed);
         Assert.Equal(new[] { "1", "2" }, Events("BASE").Where(e => e.Contains("show_vote")).Select(e => e.Split(':')[1].TrimEnd('}')));
     }
 
