@@ -168,9 +168,7 @@ public class CollectProductCustomRaycaster : MonoBehaviour
         }
         else
         {
-            // This compares the product controller with its tk2dUIItem, so the references are
-            // never equal and the branch always runs.
-            if (target != _pressedItem)
+            if (target.uiItem != _pressedItem)
             {
                 _touchForPressedItem = new tk2dUITouch(TouchPhase.Moved, 0, screenPoint, Vector2.zero, Time.deltaTime);
                 if (_pressedProduct != target)

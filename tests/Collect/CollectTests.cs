@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Common.CollectProduct;
 using Common.Cycle;
@@ -20,9 +21,11 @@ public class CollectTests : GameTest
     private static CollectProductProductController OnTable(Func<ProductID, bool> which) =>
         Object.FindObjectsOfType<CollectProductProductController>().First(p => which(p.ProductId) && p.Collider.enabled);
 
-    private void StartFromTablet()
+    private void StartFromTablet(bool throwOnly = false)
     {
         Load(LevelId.MainMenu);
+        if (throwOnly)
+            Host.Set(Game, "_productsTarget", new List<CollectProductTarget> { Thrower });
         Engine.Run(1f);
         Host.Tap(Array.Find(Object.FindObjectsOfType<PopupShowButton>(), b => b.name == "PlayButton"));
         Engine.Run(3f);
@@ -31,10 +34,10 @@ public class CollectTests : GameTest
         RunUntil(() => Asked != ProductID.None, 1f);
     }
 
-    // The asked product dragged by touch onto the target; returns its id.
-    private ProductID Drop(Component target)
+    // The asked (or given) product dragged by touch onto the target; returns its id.
+    private ProductID Drop(Component target, ProductID id = ProductID.None)
     {
-        var id = Asked;
+        id = id == ProductID.None ? Asked : id;
         Host.Drag(OnTable(p => p == id), target.transform.position);
         Engine.Step();
         return id;
@@ -81,6 +84,32 @@ public class CollectTests : GameTest
         Drop(Thrower);
         Assert.False(ghost.gameObject.activeSelf);
         Assert.False(Find<SoundManager>().IsPlayedTag("tutorVoice"));
+    }
+
+    [Fact]
+    public void ALoneThrowTargetOffersNoHintWhileBusyAndAgainOnceFree()
+    {
+        StartFromTablet(true);
+        Func<bool> hint = () => Object.FindObjectsOfType<tk2dSprite>().Any(g => g.name == "TutorParent(Clone)" && g.gameObject.activeSelf);
+        Drop(Thrower);
+        Engine.Run(2.5f);
+        Assert.True(Thrower.IsBusy);
+        Assert.False(hint());
+        RunUntil(hint, 5f);
+    }
+
+    [Fact]
+    public void TheLastProductsDroppedFastEndTheGameWithTheBubbleHidden()
+    {
+        StartFromTablet();
+        var left = (List<ProductID>)Host.Get(Game, "_productsToCollect");
+        Drop(Thrower);
+        RunUntil(() => Counter == "5", 1f);
+        for (var i = 0; i < 5; i++)
+            Drop(Basket, left[0]);
+        Engine.Run(1f);
+        Assert.Equal(Vector3.zero, ((Transform)Host.Get(Game, "_bubble")).localScale);
+        Assert.Contains("Sound: popupWin_show", Log);
     }
 
     [Fact]

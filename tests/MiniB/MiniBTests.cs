@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Common.Salve;
 using Common.ToothRemover;
@@ -68,6 +69,33 @@ public class MiniBTests : MiniBTest
         Assert.Single(Log, l => l == "Sound: tap_good");
     }
 
+    [Fact]
+    public void SalveWithFewerShelfPlacesThanProductsAsksForShelfOnesAndAReplayWaitsForTheMixerTap()
+    {
+        var salve = Open(() => { var s = Salve(); ((List<Transform>)Host.Get(s, "_productsPivots")).RemoveRange(0, 3); return s; });
+        var button = salve.GetComponentsInChildren<tk2dUIItem>().Single(i => i.name == "MixerButton");
+        for (var round = 0; round < 2; round++)
+        {
+            if (round > 0)
+            {
+                salve.gameObject.SetActive(true);
+                salve.InitGame();
+                salve.StartGame();
+                RunUntil(() => salve.GameState == GameState.InProgress);
+            }
+            var shelf = All<PopupSalveProduct>();
+            Assert.Equal(3, shelf.Length);
+            foreach (var request in salve.GetComponentsInChildren<ProductRequest>())
+                Host.Drag(shelf.Single(p => p.ProductId == request.ProductId), Find<PopupSalveMixer>().transform.position);
+            RunUntil(() => button.enabled, 6);
+            Engine.Run(5);
+            Assert.Equal(round, Log.Count(l => l == "Sound: d_blend"));
+            Host.Tap(button);
+            RunUntil(() => salve.GameState == GameState.Ended);
+        }
+        Assert.False(Played("tap_fail"));
+    }
+
     private void GrabWhenAhead(Transform forceps, Component tooth)
     {
         var last = forceps.position.x;
@@ -98,6 +126,27 @@ public class MiniBTests : MiniBTest
         Assert.Equal(2, Log.Count(l => l == "Sound: v_toothPain_right"));
         Assert.True(Played("v_t_toothGame_away"));
         Assert.Same(forceps, ill.transform.parent);
+    }
+
+    [Fact]
+    public void ToothRemoverAPressPastTheLastToothIsMissedAndTheSweepGoesOn()
+    {
+        var game = Open(Tooth);
+        var forceps = Find<ToothRemoverForcepsController>();
+        ((Transform)Host.Get(forceps, "_leftPivot")).localPosition = new Vector3(-6, 3);
+        ((Transform)Host.Get(forceps, "_rightPivot")).localPosition = new Vector3(6, 3);
+        var last = 0f;
+        RunUntil(() =>
+        {
+            float x = forceps.transform.position.x, dir = x - last;
+            last = x;
+            return Mathf.Abs(x) > 4 && dir * x > 0;
+        });
+        Host.Tap(Find<ToothRemoverGrabToothButton>());
+        Engine.Step();
+        Assert.NotEqual(last, forceps.transform.position.x);
+        GrabWhenAhead(forceps.transform, game.Tooths[1]);
+        RunUntil(() => game.Tooths[1].GrabCount == 1);
     }
 
     [Fact]

@@ -432,6 +432,8 @@ namespace Common.CollectProduct
 
         private void HideBubble(float time = 0.5f)
         {
+            // A refresh still running would swap the product, say its name and grow the bubble back.
+            DOTween.Kill(_bubble);
             if (time == 0)
             {
                 _bubble.localScale = Vector3.zero;

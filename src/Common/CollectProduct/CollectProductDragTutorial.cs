@@ -49,7 +49,7 @@ namespace Common.CollectProduct
         public bool HelpAvailable
         {
             get { return _instrument.DragEnabled 
-            && _instrument.ProductTarget.Compare(_instrument.ProductId)
+            && _instrument.ProductTarget != null && _instrument.ProductTarget.Compare(_instrument.ProductId)
                 && _instrument.ProductController.GameState == GameState.InProgress; }
         }
 

@@ -112,8 +112,11 @@ namespace Common.EarCheck
 			StopSound();
 			CancelInvoke("PlaySoundRepeat");
 
-			// Both this and PlaySoundRepeat read First(), so calling them after the last sound is
-			// removed would throw on an empty list.
+			// Once the last sound is found the game is ending, so there is nothing to repeat.
+			if (!_variantsToWin.Any())
+			{
+				return;
+			}
 			_currentSoundID = _variantsToWin.First();
 			_soundManager.PlayVoice("v_t_earCheckGame_use", EAR_CHECK_SOUND_TAG, delegate
 			{

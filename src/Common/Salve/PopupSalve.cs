@@ -69,6 +69,7 @@ namespace Common.Salve
 		public override void InitGame()
 		{
 			_uiMixerItem.enabled = false;
+			_isMixerClicked = false;
 			
 			
 			// Panel copies from a previous round are destroyed before the list is cleared, so
@@ -83,8 +84,11 @@ namespace Common.Salve
 			});
 
 			_neededIngredients.Clear();
+			_collectedIngredients.Clear();
 			
 			_productsCopyForPanel.Clear();
+			_productsOnShelf.ForEach(obj => { DestroyImmediate(obj.gameObject); });
+			_productsOnShelf.Clear();
 			
 			
 			// Works on a copy because RemoveRandomItem removes from the list; the cycle's own list
@@ -103,9 +107,9 @@ namespace Common.Salve
 			});
 			
 			
-			// Three random picks from the same pool as the shelf, so every requested ingredient is
-			// on the shelf. Needs at least three entries in _panelPivots.
-			_neededIngredients = _cycleHolder.CurrentCycle.ProductsToCollect.OrderBy(obj => UnityEngine.Random.Range(0f,1f)).Take(3).ToList();
+			// Three random picks from the shelf, so every requested ingredient is on the shelf.
+			// Needs at least three entries in _panelPivots.
+			_neededIngredients = _productsOnShelf.Select(obj => obj.ProductId).OrderBy(obj => UnityEngine.Random.Range(0f,1f)).Take(3).ToList();
 
 			for (int i = 0; i < _neededIngredients.Count; i++)
 			{

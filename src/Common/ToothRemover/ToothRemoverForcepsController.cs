@@ -80,9 +80,14 @@ namespace Common.ToothRemover
             var direction = this.transform.InverseTransformPoint(_direction.position).x;
             direction = Mathf.Sign(direction);
 
-            // Picks the nearest tooth ahead in travel direction; First throws if no tooth lies
-            // ahead, for example at the end of a sweep.
-            var toothForGrab = _gameController.Tooths.Select(obj => obj).Where(obj2 => Mathf.Sign(obj2.GrabPivot.position.x - transform.position.x) == direction).OrderBy(obj3 => Mathf.Abs(this.transform.InverseTransformPoint(obj3.GrabPivot.position).x)).First();
+            // Picks the nearest tooth ahead in travel direction; with none ahead, for example at
+            // the end of a sweep, the press is missed and the sweep goes on.
+            var toothForGrab = _gameController.Tooths.Select(obj => obj).Where(obj2 => Mathf.Sign(obj2.GrabPivot.position.x - transform.position.x) == direction).OrderBy(obj3 => Mathf.Abs(this.transform.InverseTransformPoint(obj3.GrabPivot.position).x)).FirstOrDefault();
+            if (toothForGrab == null)
+            {
+                ContinueMovement();
+                return;
+            }
             Debug.Log(toothForGrab.transform.name, toothForGrab.gameObject);
 
             MoveToTooth(toothForGrab);
