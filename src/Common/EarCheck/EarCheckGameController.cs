@@ -33,7 +33,7 @@ namespace Common.EarCheck
 		/// Progress counts found sounds; with SOUNDS_TO_WIN = 3 and one left, progress is (3 - 1) /
 		/// 3 = 0.67.
 		/// </summary>
-		protected override float _gameProgress { get { return (SOUNDS_TO_WIN - _variantsToWin.Count) / (float)(SOUNDS_TO_WIN); } }
+		protected override float _gameProgress { get { return (SOUNDS_TO_WIN - _variantsToWin.Count) / (float)SOUNDS_TO_WIN; } }
 
 		protected override string _gameElaspedActions { get { return _variantsToWin.Count.ToString(); } }
 

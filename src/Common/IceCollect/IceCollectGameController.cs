@@ -26,7 +26,7 @@ namespace Common.IceCollect
 		/// </summary>
 		protected override float _gameProgress
 		{
-			get { return (float)_currentCubesCount / (float)_winCubesCount; }
+			get { return (float)_currentCubesCount / _winCubesCount; }
 		}
 
 		/// <summary>

@@ -269,7 +269,7 @@ namespace Games.GoToPatientRunner
             {
                 _gameData.RunnerType == GoToPatientRunnerType.Forward ||
                 _gameData.RunnerType == GoToPatientRunnerType.Demo
-                    ? (LevelId) _cycleHolder.CurrentCycle.CurrentCharacterScene
+                    ? _cycleHolder.CurrentCycle.CurrentCharacterScene
                     : _gameData.RunnerType == GoToPatientRunnerType.Rewind
                         ? LevelId.CycleResultRewindScene
                         : LevelId.CycleResultScene

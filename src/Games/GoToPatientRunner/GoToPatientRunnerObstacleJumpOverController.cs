@@ -11,7 +11,7 @@ namespace Games.GoToPatientRunner
 		/// <summary>
 		/// Completion waits until the characters have moved to the point beyond the obstacle.
 		/// </summary>
-		public override void OvercomeObstacle(Games.GoToPatientRunner.GoToPatientRunnerCharactersController charactersController, Action onComplete)
+		public override void OvercomeObstacle(GoToPatientRunnerCharactersController charactersController, Action onComplete)
 		{
 			charactersController.MoveCharactersTo(_afterObstacleStopPoint, () =>
 			{
