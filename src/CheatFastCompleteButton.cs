@@ -7,10 +7,10 @@ using Zenject;
 
 public class CheatFastCompleteButton : AbstractButton
 {
-  [InjectOptional] private CollectProductController _gameController;
-  [InjectOptional] private GoToPatientRunnerGameController _gameController2;
-  [InjectOptional] private CatsHealingGameController _gameController4;
-  [InjectOptional] private DiseaseGameController _gameController3;
+  [InjectOptional] private CollectProductController _collectProductController;
+  [InjectOptional] private GoToPatientRunnerGameController _runnerController;
+  [InjectOptional] private CatsHealingGameController _catsHealingController;
+  [InjectOptional] private DiseaseGameController _diseaseController;
 
   /// <summary>
   /// Ends the first running mini-game among those injected; each is optional because a scene holds
@@ -18,30 +18,30 @@ public class CheatFastCompleteButton : AbstractButton
   /// </summary>
   protected override void ButtonAction()
   {
-    if (_gameController != null && _gameController.GameState == GameState.InProgress)
+    if (_collectProductController != null && _collectProductController.GameState == GameState.InProgress)
     {
       Debug.Log("1");
-      _gameController.EndGame();
+      _collectProductController.EndGame();
       return;
     }
     
-    if (_gameController2 != null && _gameController2.GameState == GameState.InProgress)
+    if (_runnerController != null && _runnerController.GameState == GameState.InProgress)
     {
       Debug.Log("1");
-      _gameController2.EndGame();
+      _runnerController.EndGame();
       return;
     }
     
-    if (_gameController3 != null && _gameController3.GameState == GameState.InProgress)
+    if (_diseaseController != null && _diseaseController.GameState == GameState.InProgress)
     {
       Debug.Log("1");
-      _gameController3.EndGame();
+      _diseaseController.EndGame();
     }
     
-    if (_gameController4 != null && _gameController4.GameState == GameState.InProgress)
+    if (_catsHealingController != null && _catsHealingController.GameState == GameState.InProgress)
     {
       Debug.Log("1");
-      _gameController4.EndGame();
+      _catsHealingController.EndGame();
     }
     
     
