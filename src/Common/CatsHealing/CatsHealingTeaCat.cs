@@ -52,7 +52,6 @@ namespace Common.CatsHealing
             // draw order during the move; at the end z snaps to 0 too.
             Tea.transform.DOLocalMove(new Vector3(0, 0, Tea.transform.localPosition.z), _speed).SetSpeedBased().SetEase(Ease.OutQuad).OnComplete(() =>
             {
-                Color color = _nose.color;
                 Tea.transform.localPosition = Vector3.zero;
                 OnTakedTea();
             });

@@ -115,8 +115,7 @@ namespace Games.FruitNinja
                         Mathf.Abs((angle - rotationZ - obj.CutAngle) - 180),
                         Mathf.Abs((angle - rotationZ - obj.CutAngle) + 180)
                     };
-                    var res = variants.Min();
-                    return res;
+                    return variants.Min();
                 }).First();
 
                 cut.Cut(_rigidbody.velocity);
@@ -139,7 +138,6 @@ namespace Games.FruitNinja
         private void Update()
         {
             var camPos = _mainCamera.transform.position;
-            var pos = transform.position;
             // Only X and Y count here, so camera depth does not matter. At 30 units away the fruit
             // goes back to the pool and its pieces are reset.
             if (Vector2.Distance(transform.position, camPos) >= 30)

@@ -22,7 +22,7 @@ namespace Games.FruitNinja
         {
             var ray = _mainCamera.ScreenCamera.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            bool raycast = Physics.Raycast(ray, out hit);
+            Physics.Raycast(ray, out hit);
             if (hit.collider == null)
             {
                 FruitesFoundOnCurrentUpdate(ray.origin, null);
@@ -55,7 +55,7 @@ namespace Games.FruitNinja
 
             var ray = _mainCamera.ScreenCamera.ScreenPointToRay(touch.position);
             RaycastHit hit;
-            bool raycast = Physics.Raycast(ray, out hit);
+            Physics.Raycast(ray, out hit);
             if (hit.collider == null)
             {
                 FruitesFoundOnCurrentUpdate(ray.origin, null);

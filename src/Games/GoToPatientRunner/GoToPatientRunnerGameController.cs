@@ -108,8 +108,7 @@ namespace Games.GoToPatientRunner
                         : RUNNER_OBSTACLE_COUNT.ToString();
                 }
 
-                var tmp = _obstacleGenerator.GeneratedObstacles;
-                return tmp.FindAll(obj => !obj.ObstacleAvoided).Count.ToString();
+                return _obstacleGenerator.GeneratedObstacles.FindAll(obj => !obj.ObstacleAvoided).Count.ToString();
             }
         }
 
