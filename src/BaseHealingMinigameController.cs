@@ -15,10 +15,6 @@ public abstract class BaseHealingMinigameController : BaseAbstractGameController
 
     public event Action OnShowed = () => { };
 
-    protected BaseHealingMinigameController()
-    {
-    }
-
     public override void InitGame()
     {
         // The window is moved off-screen before base init, so the slide-in in StartGame starts
