@@ -225,11 +225,11 @@ namespace Games.GoToPatientRunner
                         () => transform.position.x,
                         newValue =>
                         {
-                            var obstacleDistance = Mathf.Abs(newValue - transform.position.x);
+                            var frameDistance = Mathf.Abs(newValue - transform.position.x);
                             // The distance covered in one frame, divided by the full-speed step
                             // for that frame, drives the run animation. The final run therefore
                             // animates at its real pace.
-                            var speedCoef = obstacleDistance / (Mathf.Abs(_maxSpeed) * Time.deltaTime);
+                            var speedCoef = frameDistance / (Mathf.Abs(_maxSpeed) * Time.deltaTime);
                             _characters.ForEach(obj => obj.CharacterAnimationController.UpdateSpeedMoving(speedCoef));
                             transform.position = new Vector3(newValue, transform.position.y, transform.position.z);
                         },
@@ -286,19 +286,19 @@ namespace Games.GoToPatientRunner
             // Keeps only the taps from the last second. For example, 2 recent taps give a
             // coefficient of 2/4 = 0.5.
             _tapTime = _tapTime.FindAll(obj => (DateTime.Now - obj).TotalSeconds < 1).ToList();
-            float currentSpeedCoef = Mathf.Clamp(_tapTime.Count, 0, TAP_MAX_COUNT_PER_SECOND);
+            float tapCount = Mathf.Clamp(_tapTime.Count, 0, TAP_MAX_COUNT_PER_SECOND);
 
-            CurrentSpeedCoef = currentSpeedCoef / TAP_MAX_COUNT_PER_SECOND;
+            CurrentSpeedCoef = tapCount / TAP_MAX_COUNT_PER_SECOND;
 
             var resultSpeed = _maxSpeed * _currentSpeedCoef;
             
             // Moves toward the obstacle only when the characters are not jumping. Clearing the
             // obstacle moves them through MoveCharactersTo instead.
             if (_currentObstacle == null || _jumpOverObstacleInProgress) return;
-            var tmp = new Vector3(_currentObstacle.StopPoint.position.x, transform.position.y,
+            var stopPos = new Vector3(_currentObstacle.StopPoint.position.x, transform.position.y,
                 transform.position.z);
-            transform.position = Vector3.MoveTowards(transform.position, tmp, Mathf.Abs(resultSpeed * Time.deltaTime));
-            if (transform.position == tmp)
+            transform.position = Vector3.MoveTowards(transform.position, stopPos, Mathf.Abs(resultSpeed * Time.deltaTime));
+            if (transform.position == stopPos)
             {
                 GoToObstacleComplete();
                 // Arriving with any real speed clears the obstacle at once, and the speed is
