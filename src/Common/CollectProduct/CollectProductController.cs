@@ -224,9 +224,9 @@ namespace Common.CollectProduct
             // on the table is unique.
             while (productPivotsCopy.Count > 0)
             {
-                var firstProduct = _productPrefabs.FindAll(obj => _productsOnTable.TrueForAll(obj2 => obj2.ProductId != obj.ProductId)).GetRandomItem();
+                var fillerPrefab = _productPrefabs.FindAll(obj => _productsOnTable.TrueForAll(obj2 => obj2.ProductId != obj.ProductId)).GetRandomItem();
                 var product = _diContainer.InstantiatePrefabForComponent<CollectProductProductController>(
-                    firstProduct);
+                    fillerPrefab);
                 Transform parent = productPivotsCopy.RemoveRandomItem();
                 product.ControlCamera = _mainCamera.ScreenCamera;
                 product.gameObject.SetLayerRecursively(14);
@@ -369,8 +369,8 @@ namespace Common.CollectProduct
                 // Progress is the fraction collected, e.g. 5 requested with 2 left gives 3/5 =
                 // 0.6.
                 var totalCount = (float) _cycleHolder.CurrentCycle.ProductsToCollect.Count;
-                var leftCount = totalCount - _productsToCollect.Count;
-                var value = leftCount / totalCount;
+                var collectedCount = totalCount - _productsToCollect.Count;
+                var value = collectedCount / totalCount;
                 _progressBarController.UpdateProgressBar(value, _productsToCollect.Count.ToString());
             }
         }

@@ -15,7 +15,7 @@ namespace Common.CollectProduct
         [Inject]
         private SoundManager _soundManager;
 
-        private List<CollectProductTarget> _productTarget;
+        private List<CollectProductTarget> _productTargets;
 
         private CollectProductController _productController;
 
@@ -25,18 +25,18 @@ namespace Common.CollectProduct
             {
                 // Returns the first target that is not busy, or null when every registered target
                 // is busy.
-                return _productTarget.Find(a => !a.IsBusy);
+                return _productTargets.Find(a => !a.IsBusy);
             }
             // The setter appends rather than replaces, so assigning this property several times
             // registers several targets.
             set
             {
-                if (_productTarget == null)
+                if (_productTargets == null)
                 {
-                    _productTarget = new List<CollectProductTarget>();
+                    _productTargets = new List<CollectProductTarget>();
                 }
 
-                _productTarget.Add(value);
+                _productTargets.Add(value);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Common.CollectProduct
             // The wrong-answer voice plays only when no target is busy, no wrong voice is already
             // playing and the controller rejects this product. A throw still in progress therefore
             // never triggers it.
-            if (_productTarget.TrueForAll(a => !a.IsBusy) && !_soundManager.IsPlayedTag(WRONG_VOICE_TAG) && !_collectProductController.Compare(_productId))
+            if (_productTargets.TrueForAll(a => !a.IsBusy) && !_soundManager.IsPlayedTag(WRONG_VOICE_TAG) && !_collectProductController.Compare(_productId))
             {
                 _soundManager.PlayVoice(new List<string> { "v_wrong2", "v_wrong1" }.GetRandomItem(), WRONG_VOICE_TAG, null);
             }
