@@ -152,15 +152,15 @@ namespace Common.CatsHealing
             if (_ghost != null) {
                 UnityEngine.Object.Destroy(_ghost.gameObject);
             }
-            var target = _towels.Find(a => !a.Used);
-            if (target == null) {
+            var towel = _towels.Find(a => !a.Used);
+            if (towel == null) {
                 return;
             }
-            var parent = target.transform;
-            _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingTowels>(parent).transform;
-            _ghost.transform.rotation = parent.rotation;
-            _ghost.transform.localScale = parent.lossyScale;
-            _ghostStartPos = parent.position;
+            var towelTransform = towel.transform;
+            _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingTowels>(towelTransform).transform;
+            _ghost.transform.rotation = towelTransform.rotation;
+            _ghost.transform.localScale = towelTransform.lossyScale;
+            _ghostStartPos = towelTransform.position;
 
             // The copy keeps only its look: its towel logic and collider are removed so it takes
             // no clicks, and it is drawn at half alpha.

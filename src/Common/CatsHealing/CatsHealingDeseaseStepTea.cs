@@ -48,7 +48,7 @@ namespace Common.CatsHealing
             base.Init();
             _cats.ForEach(a=>
             {
-                a.OnTakedTea += CatsDryed;
+                a.OnTakedTea += TeaTaken;
                 a.OnClick += GetTea;
             });
             // Registered in Init, not StepEnter; HelpAvailable keeps hints off until this step
@@ -69,7 +69,7 @@ namespace Common.CatsHealing
             });
         }
 
-        private void CatsDryed()
+        private void TeaTaken()
         {
             // Uses == so the exit runs exactly once, when the count goes from 1 to 0.
             if (--_catsLeft == 0)
@@ -103,7 +103,7 @@ namespace Common.CatsHealing
         {
             _cats.ForEach(a=>
             {
-                a.OnTakedTea -= CatsDryed;
+                a.OnTakedTea -= TeaTaken;
                 a.OnClick -= GetTea;
             });
         }
@@ -126,16 +126,16 @@ namespace Common.CatsHealing
             {
                 UnityEngine.Object.Destroy(_ghost.gameObject);
             }
-            var target = _tea.Find(a => !a.Used);
-            if (target == null)
+            var tea = _tea.Find(a => !a.Used);
+            if (tea == null)
             {
                 return;
             }
             // The ghost is spawned as a child of the real tea and then placed at its world pose.
-            _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingTea>(target).transform;
-            _ghost.position = target.transform.position;
-            _ghost.transform.rotation = target.transform.rotation;
-            _ghost.transform.localScale = target.transform.lossyScale;
+            _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingTea>(tea).transform;
+            _ghost.position = tea.transform.position;
+            _ghost.transform.rotation = tea.transform.rotation;
+            _ghost.transform.localScale = tea.transform.lossyScale;
             _startPoint = _ghost.position;
 
             Destroy(_ghost.GetComponent<CatsHealingTea>());
