@@ -95,11 +95,11 @@ namespace Common.Salve
 			// stays intact. The cycle needs at least as many products as there are shelf pivots.
 			List<ProductID> pproductsToCollect = _cycleHolder.CurrentCycle.ProductsToCollect.Select(obj => obj).ToList();;
 			
-			_productsPivots.ForEach(transform1 =>
+			_productsPivots.ForEach(pivot =>
 			{
 				ProductID productID = pproductsToCollect.RemoveRandomItem();
 				PopupSalveProduct item = _diContainer.InstantiatePrefabForComponent<PopupSalveProduct>(_productPrefabs.Find(obj => obj.ProductId == productID));
-				item.transform.SetParent(transform1);
+				item.transform.SetParent(pivot);
 				item.transform.localPosition = Vector3.zero;
 				item.transform.localScale = Vector3.one;
 				item.Mixer = _mixer;
@@ -113,11 +113,11 @@ namespace Common.Salve
 
 			for (int i = 0; i < _neededIngredients.Count; i++)
 			{
-				ProductRequest item2 = Instantiate(_productsForPanel.Find(obj => obj.ProductId == _neededIngredients[i]));
-				_panelPivots[i].Init(item2);
-				item2.transform.localScale = Vector3.one;
-				item2.transform.localPosition = Vector3.zero;
-				_productsCopyForPanel.Add(item2);
+				ProductRequest panelItem = Instantiate(_productsForPanel.Find(obj => obj.ProductId == _neededIngredients[i]));
+				_panelPivots[i].Init(panelItem);
+				panelItem.transform.localScale = Vector3.one;
+				panelItem.transform.localPosition = Vector3.zero;
+				_productsCopyForPanel.Add(panelItem);
 			}
 			
 			base.InitGame();
