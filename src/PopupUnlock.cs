@@ -47,20 +47,20 @@ public class PopupUnlock : PopupScreenWindow
 
         if (_unlockType == PopupUnlockType.Instrument)
         {
-            var cycleItem = _gameData.CycleNumber;
+            var cycleNumber = _gameData.CycleNumber;
 
             for (var c = 0; c < _unlockInstruments.Count; c++)
             {
                 // Only the tool pack whose UnlockCycle matches the current cycle number is shown.
-                if (_unlockInstruments[c].gameObject.activeSelf != (cycleItem == _unlockInstruments[c].UnlockCycle))
+                if (_unlockInstruments[c].gameObject.activeSelf != (cycleNumber == _unlockInstruments[c].UnlockCycle))
                 {
-                    _unlockInstruments[c].gameObject.SetActive(cycleItem == _unlockInstruments[c].UnlockCycle);
+                    _unlockInstruments[c].gameObject.SetActive(cycleNumber == _unlockInstruments[c].UnlockCycle);
                 }
             }
 
             // Find returns null when no pack matches the cycle, so every cycle that shows this
             // popup needs a pack.
-            _itemVoice = _unlockInstruments.Find(a => a.UnlockCycle == cycleItem).ToolVoice;
+            _itemVoice = _unlockInstruments.Find(a => a.UnlockCycle == cycleNumber).ToolVoice;
         }
         else
         {
