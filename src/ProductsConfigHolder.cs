@@ -67,11 +67,9 @@ public class ProductsConfigHolder : IInitializable
 
         // One product from the earliest cycle is chosen at random, so order within a cycle is not
         // fixed.
-        var randomProduct = productForUnlockOrderedByOpenCycleNumber
+        return productForUnlockOrderedByOpenCycleNumber
          .ToList()
          .GetRandomItem();
-
-        return randomProduct;
     }
 
     public void Initialize()
