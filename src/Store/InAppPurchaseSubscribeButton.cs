@@ -16,10 +16,10 @@ namespace Store
             base.PriceRefresh();
             // Treats the price as the total for _monthCount months of 30 days. For example, 9.00
             // for 3 months gives 0.10 per day. _monthCount must be positive.
-            float pricePerDay = float.Parse(_productData.FormattedPrice);
+            float price = float.Parse(_productData.FormattedPrice);
             _pricePerDayLabel.text = string.Format(_localizationController.GetText("Store.Subscribe.Desc"),
                 _localizationController.GetText("Store.Subscribe.Desc.Currency"),
-                (pricePerDay / _monthCount / 30).ToString("#0.00"));
+                (price / _monthCount / 30).ToString("#0.00"));
         }
     }
 }
