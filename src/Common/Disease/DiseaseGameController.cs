@@ -62,7 +62,7 @@ namespace Common.Disease
         public override void StartGame()
         {
             // Healing starts 1.5 seconds after the game starts, by method name through Invoke.
-            base.Invoke("StartHealing", START_HEALING_DELAY);
+            Invoke("StartHealing", START_HEALING_DELAY);
             base.StartGame();
         }
 
@@ -81,7 +81,7 @@ namespace Common.Disease
             // stopped just before.
             _soundManager.PlaySfx("popupWin_show", string.Empty, () => { _bgMusicController.StartBGMusic(); });
             SendEndGameEvent();
-            base.Invoke("EndGameDelayed", END_GAME_DELAY);
+            Invoke("EndGameDelayed", END_GAME_DELAY);
         }
 
         public override void EndGameDelayed()

@@ -77,12 +77,12 @@ namespace Common.ToothRemover
                 DOTween.Kill(transform);
             }
             // Sign of the target pivot in local space gives the travel direction, +1 or -1.
-            var direction = this.transform.InverseTransformPoint(_direction.position).x;
+            var direction = transform.InverseTransformPoint(_direction.position).x;
             direction = Mathf.Sign(direction);
 
             // Picks the nearest tooth ahead in travel direction; with none ahead, for example at
             // the end of a sweep, the press is missed and the sweep goes on.
-            var toothForGrab = _gameController.Tooths.Select(obj => obj).Where(obj2 => Mathf.Sign(obj2.GrabPivot.position.x - transform.position.x) == direction).OrderBy(obj3 => Mathf.Abs(this.transform.InverseTransformPoint(obj3.GrabPivot.position).x)).FirstOrDefault();
+            var toothForGrab = _gameController.Tooths.Select(obj => obj).Where(obj2 => Mathf.Sign(obj2.GrabPivot.position.x - transform.position.x) == direction).OrderBy(obj3 => Mathf.Abs(transform.InverseTransformPoint(obj3.GrabPivot.position).x)).FirstOrDefault();
             if (toothForGrab == null)
             {
                 ContinueMovement();
