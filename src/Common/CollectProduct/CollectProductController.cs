@@ -192,11 +192,11 @@ namespace Common.CollectProduct
         {
             // Random sort keys shuffle the request order, so each run asks for ingredients in a
             // different sequence.
-            _productsToCollect = _cycleHolder.CurrentCycle.ProductsToCollect.Select(obj => obj)
+            _productsToCollect = _cycleHolder.CurrentCycle.ProductsToCollect
                                              .OrderBy(obj => UnityEngine.Random.Range(0, 1f))
                                              .ToList();
 
-            var productPivotsCopy = _productPivots.Select(obj => obj).OrderBy(obj2 => UnityEngine.Random.Range(0, 1f))
+            var productPivotsCopy = _productPivots.OrderBy(obj2 => UnityEngine.Random.Range(0, 1f))
                                                   .ToList();
 
             _productsToCollect.ForEach(
