@@ -93,11 +93,11 @@ namespace Common.Salve
 			
 			// Works on a copy because RemoveRandomItem removes from the list; the cycle's own list
 			// stays intact. The cycle needs at least as many products as there are shelf pivots.
-			List<ProductID> pproductsToCollect = _cycleHolder.CurrentCycle.ProductsToCollect.Select(obj => obj).ToList();;
+			List<ProductID> productsToCollect = _cycleHolder.CurrentCycle.ProductsToCollect.Select(obj => obj).ToList();
 			
 			_productsPivots.ForEach(pivot =>
 			{
-				ProductID productID = pproductsToCollect.RemoveRandomItem();
+				ProductID productID = productsToCollect.RemoveRandomItem();
 				PopupSalveProduct item = _diContainer.InstantiatePrefabForComponent<PopupSalveProduct>(_productPrefabs.Find(obj => obj.ProductId == productID));
 				item.transform.SetParent(pivot);
 				item.transform.localPosition = Vector3.zero;
@@ -192,7 +192,7 @@ namespace Common.Salve
 			Color fromColor = _coloredSprite[0].color;
 			_soundManager.PlaySfx("d_blend");
 			DOTween.To(x => {
-				_coloredSprite.ForEach(a => a.color = Color.Lerp(fromColor, _finishColor, x));;
+				_coloredSprite.ForEach(a => a.color = Color.Lerp(fromColor, _finishColor, x));
 				}, 0, 1, 3);
 			_spoon.DOLocalPath(_mixWay.Select(a => a.localPosition).ToArray(), 3, PathType.CatmullRom, PathMode.Ignore).SetEase(Ease.InOutSine);
 			// Waits 4 s, one second longer than the 3 s tint and spoon tweens, before the base end
