@@ -285,7 +285,7 @@ namespace Games.GoToPatientRunner
             
             // Keeps only the taps from the last second. For example, 2 recent taps give a
             // coefficient of 2/4 = 0.5.
-            _tapTime = _tapTime.FindAll(obj => (DateTime.Now - obj).TotalSeconds < 1).ToList();
+            _tapTime = _tapTime.FindAll(obj => (DateTime.Now - obj).TotalSeconds < 1);
             float tapCount = Mathf.Clamp(_tapTime.Count, 0, TAP_MAX_COUNT_PER_SECOND);
 
             CurrentSpeedCoef = tapCount / TAP_MAX_COUNT_PER_SECOND;
