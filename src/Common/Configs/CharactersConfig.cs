@@ -70,39 +70,39 @@ namespace Common.Configs
 
       while (result.FindAll(obj => obj.ContentType == ContentType.InApp).Count < inappCount)
       {
-        var res = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.InApp && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
+        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.InApp && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
         // When no pair passes the uniqueness filters, the loop stops instead of spinning, so the
         // cycle can come back shorter than asked.
-        if (res == null)
+        if (pair == null)
         {
           break;
         }
 
-        result.Add(res);
+        result.Add(pair);
       }
       
       while (result.FindAll(obj => obj.ContentType == ContentType.Ads).Count < adsCount)
       {
-        var res = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Ads && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
-        if (res == null)
+        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Ads && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
+        if (pair == null)
         {
           break;
         }
 
-        result.Add(res);
+        result.Add(pair);
       }
       
       // The total-count check lets free pairs fill in for in-app or ad slots left empty. Since
       // only one character is free, at most one free pair can ever be added.
       while (result.FindAll(obj => obj.ContentType == ContentType.Free).Count < freeCount || result.Count < (freeCount+adsCount+inappCount))
       {
-        var res = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Free && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
-        if (res == null)
+        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Free && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
+        if (pair == null)
         {
           break;
         }
 
-        result.Add(res);
+        result.Add(pair);
       }
 
       // Shuffles the picks so the play order does not follow the content-type order in which they
