@@ -49,7 +49,7 @@ namespace Common.IceCollect
 			if (DOTween.IsTweening(iceCube.transform))
 				DOTween.Kill(iceCube.transform);
 
-			var tmpParent = iceCube.transform.parent;
+			var oldParent = iceCube.transform.parent;
 			iceCube.transform.SetParent(transform);
 
 			// Snaps depth to the path's first point so the cube draws at the path's depth.
@@ -63,7 +63,7 @@ namespace Common.IceCollect
 						_gameController.CubeCollected();
 						// Restores the old parent after release so the pooled cube does not stay
 						// under the pack.
-						iceCube.transform.SetParent(tmpParent);
+						iceCube.transform.SetParent(oldParent);
 					});
 		}
 	}
