@@ -7,6 +7,6 @@ public class CheatButton : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        this.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

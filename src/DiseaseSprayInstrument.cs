@@ -22,7 +22,7 @@ public class DiseaseSprayInstrument : DiseaseBaseInstrument {
     {
         // The cast assumes every target handed to this instrument is a
         // DiseaseMultyWpInstrumentTarget; any other target type throws here.
-        base.StartCoroutine(HealingCorountine((DiseaseMultyWpInstrumentTarget) target));
+        StartCoroutine(HealingCorountine((DiseaseMultyWpInstrumentTarget) target));
         // Loops forever as a yoyo pulse, e.g. a local scale of 1 swings between 1 and 1.3 each
         // second; the pulse of an earlier healing is killed first.
         _clickingZone.DOKill();

@@ -20,7 +20,7 @@ public class EndoscopeInstrument : DiseaseBaseInstrument
 
     protected override void StartHealing(DiseaseBaseInstrumentTarget target)
     {
-        _target = ((EndoscopeTarget)target);
+        _target = (EndoscopeTarget)target;
         _target.DisableCollider();
 
         _clickingZone.DOScale(_clickingZone.localScale.x*1.3f,1).SetLoops(-1,LoopType.Yoyo);

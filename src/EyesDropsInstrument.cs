@@ -44,7 +44,7 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
                 _isClicked = false;
                 _clickingZone.gameObject.SetActive(false);
                 currentStage++;
-                ToSprayPoint(pos, (() =>
+                ToSprayPoint(pos, () =>
                 {
                     if (currentStage < stagesCount)
                     {
@@ -56,7 +56,7 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
                     {
                         EndHealing();
                     }
-                }));
+                });
             }
             yield return null;
         }

@@ -43,7 +43,7 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
     
     protected override void StartHealing(DiseaseBaseInstrumentTarget target)
     {
-        _target = ((DiseaseMultyWpInstrumentTarget) target);
+        _target = (DiseaseMultyWpInstrumentTarget) target;
         _target.DisableCollider();
         
         _wps = _target.SpraingPoints;
