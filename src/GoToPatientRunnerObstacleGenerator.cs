@@ -14,11 +14,11 @@ public class GoToPatientRunnerObstacleGenerator : MonoBehaviour
 	private tk2dCamera _mainCamera;
 
 	private List<Transform> _lines;
-	private List<Games.GoToPatientRunner.GoToPatientRunnerObstacleController> _obstaclePrefabs;
-	private List<GenericPool<Games.GoToPatientRunner.GoToPatientRunnerObstacleController>> _pooledObstacles = new List<GenericPool<Games.GoToPatientRunner.GoToPatientRunnerObstacleController>>();
+	private List<GoToPatientRunnerObstacleController> _obstaclePrefabs;
+	private List<GenericPool<GoToPatientRunnerObstacleController>> _pooledObstacles = new List<GenericPool<GoToPatientRunnerObstacleController>>();
 
-	private List<Games.GoToPatientRunner.GoToPatientRunnerObstacleController> _generatedObstacles = new List<Games.GoToPatientRunner.GoToPatientRunnerObstacleController>();
-	public List<Games.GoToPatientRunner.GoToPatientRunnerObstacleController> GeneratedObstacles { get { return _generatedObstacles; } }
+	private List<GoToPatientRunnerObstacleController> _generatedObstacles = new List<GoToPatientRunnerObstacleController>();
+	public List<GoToPatientRunnerObstacleController> GeneratedObstacles { get { return _generatedObstacles; } }
 
 	private bool _isForwardRunner;
 
@@ -27,7 +27,7 @@ public class GoToPatientRunnerObstacleGenerator : MonoBehaviour
 	private bool _isInited;
 	private bool _isGenerationStarted;
 
-	public void Init(DiContainer container, List<Games.GoToPatientRunner.GoToPatientRunnerObstacleController> obstaclePrefabs, List<Transform> lines, bool forwardRunner, tk2dCamera mainCamera, float obstacleGenerationDistance)
+	public void Init(DiContainer container, List<GoToPatientRunnerObstacleController> obstaclePrefabs, List<Transform> lines, bool forwardRunner, tk2dCamera mainCamera, float obstacleGenerationDistance)
 	{
 		_lines = lines;
 		_mainCamera = mainCamera;
@@ -38,7 +38,7 @@ public class GoToPatientRunnerObstacleGenerator : MonoBehaviour
 		_obstaclePrefabs.ForEach(obj =>
 		{
 			// One pool per prefab, each starting with 3 instances under this transform.
-			_pooledObstacles.Add(new GenericPool<Games.GoToPatientRunner.GoToPatientRunnerObstacleController>(container, obj.gameObject, 3, transform));
+			_pooledObstacles.Add(new GenericPool<GoToPatientRunnerObstacleController>(container, obj.gameObject, 3, transform));
 		});
 
 		_isInited = true;
@@ -75,7 +75,7 @@ public class GoToPatientRunnerObstacleGenerator : MonoBehaviour
 	/// A null current obstacle returns the first one; an unknown one gives index -1 and also
 	/// returns the first; past the end returns null.
 	/// </summary>
-	public Games.GoToPatientRunner.GoToPatientRunnerObstacleController GetNextObstacle(Games.GoToPatientRunner.GoToPatientRunnerObstacleController currentObstacle)
+	public GoToPatientRunnerObstacleController GetNextObstacle(GoToPatientRunnerObstacleController currentObstacle)
 	{
 		var index = -1;
 		if (currentObstacle != null)
@@ -91,7 +91,7 @@ public class GoToPatientRunnerObstacleGenerator : MonoBehaviour
 	{
 		// Shuffles the pools so that within one call each prefab is used once before any repeats;
 		// after that sources are picked at random.
-		var orderedPooledObstacles = _pooledObstacles.Select(obj => obj).OrderBy(obj2 => UnityEngine.Random.Range(0, 1.0f)).ToList();
+		var orderedPooledObstacles = _pooledObstacles.OrderBy(obj2 => UnityEngine.Random.Range(0, 1.0f)).ToList();
 
 		for (var i = 0; i < count; i++)
 		{
