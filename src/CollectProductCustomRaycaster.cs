@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System.Linq;
+using Common.CollectProduct;
 using UnityEngine;
 using Zenject;
 
@@ -31,13 +32,13 @@ public class CollectProductCustomRaycaster : MonoBehaviour
     private tk2dCamera _raycastCamera;
 
     [SerializeField]
-    private Common.CollectProduct.CollectProductController _collectProductController;
+    private CollectProductController _collectProductController;
 
     #endregion
 
     private tk2dUITouch _touchForPressedItem;
     private tk2dUIItem _pressedItem;
-    private Common.CollectProduct.CollectProductProductController _pressedProduct;
+    private CollectProductProductController _pressedProduct;
 
     #region Mobile input
 
@@ -142,7 +143,7 @@ public class CollectProductCustomRaycaster : MonoBehaviour
             return;
         }
 
-        var products = items.Select(obj => obj.GetComponent<Common.CollectProduct.CollectProductProductController>()).Where(obj2 => obj2 != null).ToList();
+        var products = items.Select(obj => obj.GetComponent<CollectProductProductController>()).Where(obj2 => obj2 != null).ToList();
 
         if (products.IsNullOrEmpty())
         {
