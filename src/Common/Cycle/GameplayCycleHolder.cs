@@ -1,3 +1,4 @@
+using Common.Configs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,7 @@ namespace Common.Cycle
         /// </summary>
         private const int PRODUCT_COUNT_TO_COLLECT = 6;
         
-        [Inject] private Common.Configs.CharactersConfig _charactersConfig;
+        [Inject] private CharactersConfig _charactersConfig;
         [Inject] private GameData _gameData;
         [Inject] private ProductsConfigHolder _productConfig;
 
