@@ -4,7 +4,7 @@ using Zenject;
 
 namespace Advertisment
 {
-    public class AdvertismentInstaller<T, A> : Zenject.Installer<AdvertismentInstaller<T, A>>
+    public class AdvertismentInstaller<T, A> : Installer<AdvertismentInstaller<T, A>>
         where T : AdvertismentController where A : IAdBehavior
     {
         public override void InstallBindings()
