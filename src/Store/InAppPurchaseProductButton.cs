@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Localization;
-using Store;
 using UnityEngine;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using Store;
 using UnityEngine;
 using Zenject;
 
