@@ -1,4 +1,3 @@
-using Common.Disease;
 using DG.Tweening;
 using UnityEngine;
 using Zenject;
