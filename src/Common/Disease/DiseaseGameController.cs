@@ -94,7 +94,7 @@ namespace Common.Disease
             {
                 // Fish is used once the whole cycle is complete, Back otherwise.
                 _gameData.RunnerType = _cycleHolder.CurrentCycle.CycleComplete ? GoToPatientRunnerType.Fish : GoToPatientRunnerType.Back;
-                _popupManager.ShowPopup(PopupId.Win, null, new System.Action(() => { _popupManager.ShowPopup(PopupId.Tablet); }));    
+                _popupManager.ShowPopup(PopupId.Win, null, new Action(() => { _popupManager.ShowPopup(PopupId.Tablet); }));    
             }
             else
             {
@@ -103,7 +103,7 @@ namespace Common.Disease
                 var productConfig = _productsConfigHolder.GetProductForUnlock();
                 productConfig.UnlockProduct();
                 _gameData.RunnerType = _cycleHolder.CurrentCycle.CycleComplete ? GoToPatientRunnerType.Fish : GoToPatientRunnerType.Back;
-                _popupManager.ShowPopup(PopupId.NewItem, null, PopupUnlockType.Product, productConfig.ProductId,new System.Action(() => { _popupManager.ShowPopup(PopupId.Tablet); }));    
+                _popupManager.ShowPopup(PopupId.NewItem, null, PopupUnlockType.Product, productConfig.ProductId,new Action(() => { _popupManager.ShowPopup(PopupId.Tablet); }));    
             }
         }
     }
