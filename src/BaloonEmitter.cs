@@ -71,7 +71,7 @@ public class BaloonEmitter : MonoBehaviour
             var speed = UnityEngine.Random.Range(5f, 10);
             // Balloons spawn 3 units in from the horizontal edges, at the bottom anchor's height,
             // and at a depth up to 5 behind the emitter.
-            var emitPoint = new Vector3(UnityEngine.Random.Range(_leftBottomAnchor.position.x + 3, _rightTopAnchor.position.x - 3), _leftBottomAnchor.gameObject.transform.position.y, UnityEngine.Random.Range(transform.position.z, transform.position.z + 5));
+            var emitPoint = new Vector3(UnityEngine.Random.Range(_leftBottomAnchor.position.x + 3, _rightTopAnchor.position.x - 3), _leftBottomAnchor.position.y, UnityEngine.Random.Range(transform.position.z, transform.position.z + 5));
             newBaloon.Color = _palette.GetRandomItem();
             newBaloon.BaloonEmitter = this;
             newBaloon.transform.position = emitPoint;
