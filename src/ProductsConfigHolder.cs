@@ -61,8 +61,8 @@ public class ProductsConfigHolder : IInitializable
         // taken. For example, once Strawberry and Blueberry (cycle 1) are unlocked, the choice is
         // between AppleYellow and JarOfCherry.
         var productForUnlockOrderedByOpenCycleNumber = prodForUnlock
-         .GroupBy(obj2 => obj2.OpenCycleNumber)
-         .OrderBy(obj3 => obj3.Key)
+         .GroupBy(product => product.OpenCycleNumber)
+         .OrderBy(group => group.Key)
          .First();
 
         // One product from the earliest cycle is chosen at random, so order within a cycle is not
