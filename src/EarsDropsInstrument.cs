@@ -38,9 +38,9 @@ public class EarsDropsInstrument : DiseaseBaseInstrument
         // At least one spray point is required, since the first one is read before the loop
         // starts.
         var stagesCount = target.SpraingPoints.Count;
-        var pos = target.SpraingPoints[currentStage];
+        var sprayPoint = target.SpraingPoints[currentStage];
 
-        SetClickingZoneToTarget(pos.position);
+        SetClickingZoneToTarget(sprayPoint.position);
         _clickingZone.gameObject.SetActive(true);
         while (currentStage < stagesCount)
         {
@@ -51,21 +51,21 @@ public class EarsDropsInstrument : DiseaseBaseInstrument
                 _isClicked = false;
                 _clickingZone.gameObject.SetActive(false);
                 currentStage++;
-                ToSprayPoint(pos, (() =>
+                ToSprayPoint(sprayPoint, () =>
                 {
                     // currentStage has already been advanced when this runs, so this checks
                     // whether any point is left.
                     if (currentStage < stagesCount)
                     {
-                        pos = target.SpraingPoints[currentStage];
-                        SetClickingZoneToTarget(pos.position);
+                        sprayPoint = target.SpraingPoints[currentStage];
+                        SetClickingZoneToTarget(sprayPoint.position);
                         _clickingZone.gameObject.SetActive(true);
                     }
                     else
                     {
                         EndHealing();
                     }
-                }));
+                });
             }
             yield return null;
         }
@@ -88,10 +88,10 @@ public class EarsDropsInstrument : DiseaseBaseInstrument
         _clickingZone.position = newPos;
     }
 
-    private void ToSprayPoint(Transform position, System.Action callback = null)
+    private void ToSprayPoint(Transform sprayPoint, System.Action callback = null)
     {
         var seq = DOTween.Sequence();
-        seq.Append(transform.DOMove(position.position, 0.5f));
+        seq.Append(transform.DOMove(sprayPoint.position, 0.5f));
 
         if (_char != null)
             seq.AppendCallback(() => _char.MakeHurt(1f));
@@ -99,7 +99,7 @@ public class EarsDropsInstrument : DiseaseBaseInstrument
         // The target's x scale sets the tilt direction, so a mirrored point with scale -1 tilts
         // the other way by 75 degrees.
         seq.Append(transform
-                .DOLocalRotate(new Vector3(0, 0, 75 * position.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
+                .DOLocalRotate(new Vector3(0, 0, 75 * sprayPoint.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
         seq.AppendCallback(() => _soundManager.PlaySfx("d_t_water"));
         if (_effect != null)
         {
@@ -109,7 +109,7 @@ public class EarsDropsInstrument : DiseaseBaseInstrument
         // Rotating back by the same amount undoes the tilt added above, returning to the starting
         // angle.
         seq.Append(transform
-            .DOLocalRotate(new Vector3(0, 0, -75 * position.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
+            .DOLocalRotate(new Vector3(0, 0, -75 * sprayPoint.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
 
         if (_returningToOriginPos)
             seq.Append(transform.DOMove(transform.position, 0.5f));

@@ -33,9 +33,9 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
 
         var currentStage = 0;
         var stagesCount = target.SpraingPoints.Count;
-        var pos = target.SpraingPoints[currentStage];
+        var sprayPoint = target.SpraingPoints[currentStage];
 
-        SetClickingZoneToTarget(pos.position);
+        SetClickingZoneToTarget(sprayPoint.position);
         _clickingZone.gameObject.SetActive(true);
         while (currentStage < stagesCount)
         {
@@ -44,12 +44,12 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
                 _isClicked = false;
                 _clickingZone.gameObject.SetActive(false);
                 currentStage++;
-                ToSprayPoint(pos, () =>
+                ToSprayPoint(sprayPoint, () =>
                 {
                     if (currentStage < stagesCount)
                     {
-                        pos = target.SpraingPoints[currentStage];
-                        SetClickingZoneToTarget(pos.position);
+                        sprayPoint = target.SpraingPoints[currentStage];
+                        SetClickingZoneToTarget(sprayPoint.position);
                         _clickingZone.gameObject.SetActive(true);
                     }
                     else
@@ -76,19 +76,19 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
         _clickingZone.position = newPos;
     }
 
-    private void ToSprayPoint(Transform position, System.Action callback = null)
+    private void ToSprayPoint(Transform sprayPoint, System.Action callback = null)
     {
         // The offset's x is mirrored with the point's x scale. For example, with a local x of 0.4
         // and a scale of -1, the instrument stops 0.4 units to the other side.
         var offset = _dropingPlace.localPosition;
-        offset.x *=  position.localScale.x;
+        offset.x *=  sprayPoint.localScale.x;
 
         var seq = DOTween.Sequence();
-        seq.Append(transform.DOMove(position.position-offset, 0.5f));
+        seq.Append(transform.DOMove(sprayPoint.position-offset, 0.5f));
 
 
         seq.Append(transform
-                .DOLocalRotate(new Vector3(0, 0, 75 * position.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
+                .DOLocalRotate(new Vector3(0, 0, 75 * sprayPoint.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
         seq.AppendCallback(() => _soundManager.PlaySfx("d_t_water"));
         if (_effect != null)
         {
@@ -96,7 +96,7 @@ public class EyesDropsInstrument : DiseaseBaseInstrument
             seq.AppendInterval(_effectDuration);
         }
         seq.Append(transform
-            .DOLocalRotate(new Vector3(0, 0, -75 * position.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
+            .DOLocalRotate(new Vector3(0, 0, -75 * sprayPoint.localScale.x), 0.5f, RotateMode.LocalAxisAdd));
 
 
         // Returns to the position held when the sequence was built.
