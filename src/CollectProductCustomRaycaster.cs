@@ -135,7 +135,7 @@ public class CollectProductCustomRaycaster : MonoBehaviour
             return;
         }
 
-        var items = raycastResults.Select(obj => obj.collider.GetComponent<tk2dUIItem>()).Where(obj2 => obj2 != null).ToList();
+        var items = raycastResults.Select(obj => obj.collider.GetComponent<tk2dUIItem>()).Where(item => item != null).ToList();
 
         if (items.IsNullOrEmpty())
         {
@@ -143,7 +143,7 @@ public class CollectProductCustomRaycaster : MonoBehaviour
             return;
         }
 
-        var products = items.Select(obj => obj.GetComponent<CollectProductProductController>()).Where(obj2 => obj2 != null).ToList();
+        var products = items.Select(obj => obj.GetComponent<CollectProductProductController>()).Where(product => product != null).ToList();
 
         if (products.IsNullOrEmpty())
         {

@@ -91,7 +91,7 @@ public class GoToPatientRunnerObstacleGenerator : MonoBehaviour
 	{
 		// Shuffles the pools so that within one call each prefab is used once before any repeats;
 		// after that sources are picked at random.
-		var orderedPooledObstacles = _pooledObstacles.OrderBy(obj2 => UnityEngine.Random.Range(0, 1.0f)).ToList();
+		var orderedPooledObstacles = _pooledObstacles.OrderBy(obj => UnityEngine.Random.Range(0, 1.0f)).ToList();
 
 		for (var i = 0; i < count; i++)
 		{
