@@ -25,8 +25,7 @@ public class HandkerchiefInstrument : DiseaseBaseInstrument
         // is complete.
         DOTween.To(x =>
         {
-            var color = Color.Lerp(Color.white, _endColor, x);
-            _coloredSprite.color = color;
+            _coloredSprite.color = Color.Lerp(Color.white, _endColor, x);
 
         }, 0, 1,1).OnComplete(() =>
         {

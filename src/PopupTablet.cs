@@ -74,10 +74,9 @@ public class PopupTablet : PopupScreenFullscreen
 
 	private void DetectCurrentCloseButton()
 	{
-		var level = _levelChanger.CurrentLevel;
 		// The close button shows only in the main menu; everywhere else the exit cycle button
 		// shows.
-		var state = level == LevelId.MainMenu;
+		var state = _levelChanger.CurrentLevel == LevelId.MainMenu;
 
 		if (_popupCloseButton.gameObject.activeSelf != state)
 		{

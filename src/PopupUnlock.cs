@@ -123,9 +123,7 @@ public class PopupUnlock : PopupScreenWindow
         // Waits for the show animation plus 0.2 s before speaking.
         yield return new WaitForSeconds(_showTime + 0.2f);
 
-        string curGetVoice = _getVoice.GetRandomItem();
-
-        VoicePlayer.PlayVoice(curGetVoice, string.Empty, () =>
+        VoicePlayer.PlayVoice(_getVoice.GetRandomItem(), string.Empty, () =>
         {
             VoicePlayer.PlayVoice(_itemVoice, string.Empty, null);
         });
