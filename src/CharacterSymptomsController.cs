@@ -60,10 +60,10 @@ public class CharacterSymptomsController : MonoBehaviour
     _symptoms.ForEach(a => { if (a.Disease == _diseaseId) { a.Heal(); } });
   }
 
-  public void DisableSymptom(DiseaseSymptomsID _symptomId)
+  public void DisableSymptom(DiseaseSymptomsID symptomId)
   {
     // Heals every symptom with this id, whatever disease it belongs to.
-    _symptoms.ForEach(a => { if (a.DiseaseSymptomsId == _symptomId) { a.Heal(); } });
+    _symptoms.ForEach(a => { if (a.DiseaseSymptomsId == symptomId) { a.Heal(); } });
   }
 
   public void MakeHurt(float duration)

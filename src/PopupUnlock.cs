@@ -31,21 +31,21 @@ public class PopupUnlock : PopupScreenWindow
     private string _itemVoice;
 
     [Zenject.Inject]
-    private void Initialize(PopupUnlockType _unlockType, [Zenject.InjectOptional] ProductID productID, [Zenject.InjectOptional] Action onPopuppCloseAction)
+    private void Initialize(PopupUnlockType unlockType, [Zenject.InjectOptional] ProductID productID, [Zenject.InjectOptional] Action onPopuppCloseAction)
     {
         _onPopupCloseAction = onPopuppCloseAction;
 
-        if (_unlockInstrumentParent.gameObject.activeSelf != (_unlockType == PopupUnlockType.Instrument))
+        if (_unlockInstrumentParent.gameObject.activeSelf != (unlockType == PopupUnlockType.Instrument))
         {
-            _unlockInstrumentParent.gameObject.SetActive(_unlockType == PopupUnlockType.Instrument);
+            _unlockInstrumentParent.gameObject.SetActive(unlockType == PopupUnlockType.Instrument);
         }
 
-        if (_unlockProductParent.gameObject.activeSelf != (_unlockType == PopupUnlockType.Product))
+        if (_unlockProductParent.gameObject.activeSelf != (unlockType == PopupUnlockType.Product))
         {
-            _unlockProductParent.gameObject.SetActive(_unlockType == PopupUnlockType.Product);
+            _unlockProductParent.gameObject.SetActive(unlockType == PopupUnlockType.Product);
         }
 
-        if (_unlockType == PopupUnlockType.Instrument)
+        if (unlockType == PopupUnlockType.Instrument)
         {
             var cycleNumber = _gameData.CycleNumber;
 
