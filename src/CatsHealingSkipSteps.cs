@@ -18,8 +18,8 @@ public class CatsHealingSkipSteps : DiseaseBaseStep
         base.StepEnter();
         _animator.ForEach(a => a.SetTrigger("dryMystacheFast"));
 
-        _objectToDisable.ForEach(a => a.gameObject.SetActive(false));
-        _objectsToEnable.ForEach(a => a.gameObject.SetActive(true));
+        _objectToDisable.ForEach(a => a.SetActive(false));
+        _objectsToEnable.ForEach(a => a.SetActive(true));
         _noses.ForEach(a =>
         {
             // Only the nose's RGB becomes black; its current alpha is kept.

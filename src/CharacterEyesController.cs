@@ -115,7 +115,7 @@ public class CharacterEyesController : MonoBehaviour
             {
                 _eyesState = CharacterEyesState.Opening;
                 _openEyes.gameObject.SetActive(true);
-                _currentClosedEyes.gameObject.SetActive(false);
+                _currentClosedEyes.SetActive(false);
             })
             .OnComplete(() =>
             {
@@ -154,7 +154,7 @@ public class CharacterEyesController : MonoBehaviour
             {
                 _eyesState = CharacterEyesState.Closed;
                 _openEyes.gameObject.SetActive(false);
-                _currentClosedEyes.gameObject.SetActive(true);
+                _currentClosedEyes.SetActive(true);
             });
         }
         else
@@ -167,7 +167,7 @@ public class CharacterEyesController : MonoBehaviour
             {
                 _eyesState = CharacterEyesState.Closed;
                 _openEyes.gameObject.SetActive(false);
-                _currentClosedEyes.gameObject.SetActive(true);
+                _currentClosedEyes.SetActive(true);
             });
         }          
         
@@ -187,7 +187,7 @@ public class CharacterEyesController : MonoBehaviour
             {
                 _eyesState = CharacterEyesState.Opening;
                 _openEyes.gameObject.SetActive(true);
-                _currentClosedEyes.gameObject.SetActive(false);
+                _currentClosedEyes.SetActive(false);
             }).OnComplete(() =>
             {
                 _eyesState = CharacterEyesState.Opened;

@@ -81,7 +81,7 @@ public class EarsPincerInstruments : DiseaseBaseInstrument
             // The cotton is detached first so it falls on its own instead of moving with the
             // pincer.
             _cotton.SetParent(null);
-            _cotton.DOMoveY(_cotton.transform.position.y - 3, 0.5f).OnComplete(() =>
+            _cotton.DOMoveY(_cotton.position.y - 3, 0.5f).OnComplete(() =>
             {
                 _cotton.gameObject.SetActive(false);
                 _trash.Hide(null);

@@ -50,8 +50,8 @@ public class InstrumentDragTutorial : MonoBehaviour, ITutorialItem
 		// The clone is a copy of this object, so its own tutorial component is removed to keep it
 		// from registering as a second tutorial item.
 		Destroy (_ghostClone.GetComponent<InstrumentDragTutorial> ());
-		_ghostClone.transform.localScale = transform.lossyScale;
-		_ghostClone.transform.rotation = transform.rotation;
+		_ghostClone.localScale = transform.lossyScale;
+		_ghostClone.rotation = transform.rotation;
 		_ghostClone.GetComponentsInChildren<tk2dBaseSprite> ().ToList ().ForEach (obj =>
 		{
 			obj.color = new Color (obj.color.r, obj.color.g, obj.color.b, 0.5f);
@@ -62,7 +62,7 @@ public class InstrumentDragTutorial : MonoBehaviour, ITutorialItem
 	public void ShowTutorial ()
 	{
 		// Moved 10 units toward the camera so the ghost draws in front of the real instrument.
-		_ghostClone.transform.position = transform.position - Vector3.forward * 10f;
+		_ghostClone.position = transform.position - Vector3.forward * 10f;
 		_ghostClone.DOMove(_instrument.InstrumentTarget.transform.position, 1.5f)
 			.SetDelay(1f)
 			.SetEase(Ease.InOutCubic)

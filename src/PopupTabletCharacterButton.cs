@@ -116,9 +116,9 @@ public class PopupTabletCharacterButton : AbstractButton
         _iconComplete.DOScale(1.3f, 1).SetEase(Ease.InCubic).SetDelay(1);
         _iconCompleteSprite.SetAlpha(1, 1).SetEase(Ease.Linear).SetDelay(1).OnComplete(() => SoundPlayer.PlaySfx("tap_good", string.Empty, null, false, false));
         _char.DOScale(new Vector3(1f, 0.06f, 1f), 0.1f).SetEase(Ease.OutCubic).SetDelay(2).OnComplete(() => _char.DOScale(Vector3.zero, 0.1f));
-        _bg.transform.DOScale(new Vector3(1f, 0.06f, 1f), 0.1f).SetEase(Ease.OutCubic).SetDelay(2).OnComplete(() =>
+        _bg.DOScale(new Vector3(1f, 0.06f, 1f), 0.1f).SetEase(Ease.OutCubic).SetDelay(2).OnComplete(() =>
         {
-            _bg.transform.DOScale(Vector3.zero, 0.1f);
+            _bg.DOScale(Vector3.zero, 0.1f);
 
             // Only the background tween's callback checks for cycle end, so the popup closes once,
             // not twice.
@@ -254,7 +254,7 @@ public class PopupTabletCharacterButton : AbstractButton
 
             if (needShowJustHealed)
             {
-                _iconComplete.transform.localScale = Vector3.one * 3f;
+                _iconComplete.localScale = Vector3.one * 3f;
                 _iconCompleteSprite.SetAlpha(0, 0);
             }
             else

@@ -95,7 +95,7 @@ public class ToothPincerInstrument : DiseaseBaseInstrument
                 _tooth.SetParent(null);
                 // Drops the tooth three units, then hides it and the trash before returning to the
                 // instrument waypoint.
-                _tooth.DOMoveY(_tooth.transform.position.y - 3, 0.5f)
+                _tooth.DOMoveY(_tooth.position.y - 3, 0.5f)
                     .OnComplete(() =>
                     {
                         _tooth.gameObject.SetActive(false);
