@@ -105,7 +105,7 @@ public class AdvertismentController : MonoBehaviour, IInitializable, IDisposable
     public bool IsAvailable(AdType adType)
     {
         // Banners always report as available without asking the behavior.
-        if ((adType == AdType.Banner_top) || adType == AdType.Banner)
+        if (adType == AdType.Banner_top || adType == AdType.Banner)
             return true;
         return CheckAdBehavior() ? _adBehavior.IsAvailable(adType) : false;
     }

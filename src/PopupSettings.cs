@@ -71,7 +71,7 @@ public class PopupSettings : PopupScreenFullscreen
 			if (callback != null)
 			{
 				callback();
-			};
+			}
 		});
 
 		sequence.Play();
