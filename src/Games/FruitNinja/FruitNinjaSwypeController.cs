@@ -102,14 +102,14 @@ namespace Games.FruitNinja
 
             // Entries are kept only for fruits still under the finger, so leaving a fruit without
             // moving inside it cancels its entry.
-            _swypeData = _swypeData.Select(foundedFruit => foundedFruit).Where(oldFoundedFruit => fruits.Contains(oldFoundedFruit.DetectedFruit)).ToList();
-            var newFruites = fruits.Select(fruit => fruit).Where(newFruit => _swypeData.All(oldFruit => oldFruit.DetectedFruit != newFruit)).ToList();
+            _swypeData = _swypeData.Where(oldFoundedFruit => fruits.Contains(oldFoundedFruit.DetectedFruit)).ToList();
+            var newFruites = fruits.Where(newFruit => _swypeData.All(oldFruit => oldFruit.DetectedFruit != newFruit)).ToList();
             newFruites.ForEach(newFruit => _swypeData.Add(new FruitNinjaSwypeData
             {
                 DetectedFruit = newFruit,
                 FruitDetectedPos = currentFingerPos,
             }));
-            var fruitsMustBePop = _swypeData.Select(swypeData => swypeData).Where(fruit => fruit.FruitDetectedPos != currentFingerPos).ToList();
+            var fruitsMustBePop = _swypeData.Where(fruit => fruit.FruitDetectedPos != currentFingerPos).ToList();
             fruitsMustBePop.ForEach(fruit =>
             {
                 var angle = Vector3.SignedAngle(Vector3.right, currentFingerPos - fruit.FruitDetectedPos, Vector3.forward);
