@@ -31,7 +31,7 @@ namespace Common.Salve
 
 		public bool HelpAvailable
 		{
-			get { return _instrument.DragEnabled && _instrument.Mixer.Compare(_instrument.ProductId); ; }
+			get { return _instrument.DragEnabled && _instrument.Mixer.Compare(_instrument.ProductId); }
 		}
 
 		public void RegisterForTutorial()

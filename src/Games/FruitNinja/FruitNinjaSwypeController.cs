@@ -115,7 +115,7 @@ namespace Games.FruitNinja
                 var angle = Vector3.SignedAngle(Vector3.right, currentFingerPos - fruit.FruitDetectedPos, Vector3.forward);
                 // The angle is folded into the range 0 to 180, because a cut line has no
                 // direction. For example, -30 becomes 150.
-                angle = angle < 0 ? angle += 180 : angle;
+                angle = angle < 0 ? angle + 180 : angle;
                 Debug.LogFormat("Pop fruit: {0}", fruit.DetectedFruit.transform.name);
                 fruit.DetectedFruit.PopFruit(angle);
                 _popedFruites.Add(fruit.DetectedFruit);
