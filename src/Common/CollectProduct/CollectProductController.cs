@@ -196,7 +196,7 @@ namespace Common.CollectProduct
                                              .OrderBy(obj => UnityEngine.Random.Range(0, 1f))
                                              .ToList();
 
-            var productPivotsCopy = _productPivots.OrderBy(obj2 => UnityEngine.Random.Range(0, 1f))
+            var productPivotsCopy = _productPivots.OrderBy(pivot => UnityEngine.Random.Range(0, 1f))
                                                   .ToList();
 
             _productsToCollect.ForEach(
@@ -224,7 +224,7 @@ namespace Common.CollectProduct
             // on the table is unique.
             while (productPivotsCopy.Count > 0)
             {
-                var fillerPrefab = _productPrefabs.FindAll(obj => _productsOnTable.TrueForAll(obj2 => obj2.ProductId != obj.ProductId)).GetRandomItem();
+                var fillerPrefab = _productPrefabs.FindAll(obj => _productsOnTable.TrueForAll(placed => placed.ProductId != obj.ProductId)).GetRandomItem();
                 var product = _diContainer.InstantiatePrefabForComponent<CollectProductProductController>(
                     fillerPrefab);
                 Transform parent = productPivotsCopy.RemoveRandomItem();

@@ -70,7 +70,7 @@ namespace Common.Configs
 
       while (result.FindAll(obj => obj.ContentType == ContentType.InApp).Count < inappCount)
       {
-        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.InApp && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
+        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.InApp && result.All(picked=>picked.Character != obj.Character) && result.All(picked=>picked.Disease != obj.Disease)).GetRandomItem();
         // When no pair passes the uniqueness filters, the loop stops instead of spinning, so the
         // cycle can come back shorter than asked.
         if (pair == null)
@@ -83,7 +83,7 @@ namespace Common.Configs
       
       while (result.FindAll(obj => obj.ContentType == ContentType.Ads).Count < adsCount)
       {
-        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Ads && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
+        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Ads && result.All(picked=>picked.Character != obj.Character) && result.All(picked=>picked.Disease != obj.Disease)).GetRandomItem();
         if (pair == null)
         {
           break;
@@ -96,7 +96,7 @@ namespace Common.Configs
       // only one character is free, at most one free pair can ever be added.
       while (result.FindAll(obj => obj.ContentType == ContentType.Free).Count < freeCount || result.Count < (freeCount+adsCount+inappCount))
       {
-        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Free && result.All(obj2=>obj2.Character != obj.Character) && result.All(obj3=>obj3.Disease != obj.Disease)).GetRandomItem();
+        var pair = _allDiseaseConfigs.FindAll(obj => obj.ContentType == ContentType.Free && result.All(picked=>picked.Character != obj.Character) && result.All(picked=>picked.Disease != obj.Disease)).GetRandomItem();
         if (pair == null)
         {
           break;

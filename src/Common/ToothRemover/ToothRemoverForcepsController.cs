@@ -82,7 +82,7 @@ namespace Common.ToothRemover
 
             // Picks the nearest tooth ahead in travel direction; with none ahead, for example at
             // the end of a sweep, the press is missed and the sweep goes on.
-            var toothForGrab = _gameController.Tooths.Where(obj2 => Mathf.Sign(obj2.GrabPivot.position.x - transform.position.x) == direction).OrderBy(obj3 => Mathf.Abs(transform.InverseTransformPoint(obj3.GrabPivot.position).x)).FirstOrDefault();
+            var toothForGrab = _gameController.Tooths.Where(tooth => Mathf.Sign(tooth.GrabPivot.position.x - transform.position.x) == direction).OrderBy(tooth => Mathf.Abs(transform.InverseTransformPoint(tooth.GrabPivot.position).x)).FirstOrDefault();
             if (toothForGrab == null)
             {
                 ContinueMovement();

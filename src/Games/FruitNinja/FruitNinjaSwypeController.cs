@@ -97,7 +97,7 @@ namespace Games.FruitNinja
             }
             // Forget fruits that were cut and are no longer under the finger. This mutates the
             // caller's list.
-            _popedFruites.RemoveAll((obj) => fruits.All(obj2 => obj2 != obj));
+            _popedFruites.RemoveAll((obj) => fruits.All(fruit => fruit != obj));
             fruits.RemoveAll(obj => _popedFruites.Contains(obj));
 
             // Entries are kept only for fruits still under the finger, so leaving a fruit without
@@ -120,7 +120,7 @@ namespace Games.FruitNinja
                 fruit.DetectedFruit.PopFruit(angle);
                 _popedFruites.Add(fruit.DetectedFruit);
             });
-            _swypeData.RemoveAll(obj => fruitsMustBePop.Any(obj2 => obj2.DetectedFruit == obj.DetectedFruit));
+            _swypeData.RemoveAll(obj => fruitsMustBePop.Any(fruit => fruit.DetectedFruit == obj.DetectedFruit));
         }
         #endregion
     }
