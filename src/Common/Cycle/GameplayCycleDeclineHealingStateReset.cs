@@ -24,11 +24,11 @@ namespace Common.Cycle
                 return;
             }
 
-            var nonHealedCycles = _cycleHolder.CurrentCycle.DiseaseConfigs.FindAll(obj => obj.Healed == false);
+            var nonHealedDiseases = _cycleHolder.CurrentCycle.DiseaseConfigs.FindAll(obj => obj.Healed == false);
             
             // Keeps the flags when every unhealed illness is an in-app one the player declined; an
             // empty list passes too and also keeps them.
-            if (nonHealedCycles.TrueForAll(obj => obj.ContentType == ContentType.InApp &&
+            if (nonHealedDiseases.TrueForAll(obj => obj.ContentType == ContentType.InApp &&
                                                   obj.DeclineHealing)) return;
             
             // Otherwise every illness in the cycle, healed ones too, gets both decline flags

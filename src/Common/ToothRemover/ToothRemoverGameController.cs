@@ -17,7 +17,7 @@ namespace Common.ToothRemover
 
         [SerializeField] private ToothRemoverForcepsController _forcepsController;
         [SerializeField] private List<ToothRemoverToothController> _tooths;
-        private ToothRemoverToothController _freeeTooth;
+        private ToothRemoverToothController _frozenTooth;
 
         public List<ToothRemoverToothController> Tooths { get { return _tooths; } }
 
@@ -73,8 +73,8 @@ namespace Common.ToothRemover
             });
 
             // At least one tooth needs a freeze object, or there is nothing to pick from.
-            _freeeTooth = _tooths.FindAll(obj => obj.CanFreeze).GetRandomItem();
-            _freeeTooth.Freeze();
+            _frozenTooth = _tooths.FindAll(obj => obj.CanFreeze).GetRandomItem();
+            _frozenTooth.Freeze();
         }
 
         public override void EndGame()

@@ -167,11 +167,11 @@ namespace Games.GoToPatientRunner
         }
 
         /// <summary>
-        /// Moves the whole group to _point at the full run speed while the obstacle is being
+        /// Moves the whole group to point at the full run speed while the obstacle is being
         /// cleared. Its time scale follows the tap speed coefficient, so the move stops whenever
         /// the characters stop.
         /// </summary>
-        public void MoveCharactersTo(Transform _point, Action onComplete)
+        public void MoveCharactersTo(Transform point, Action onComplete)
         {
             _jumpOverObstacleInProgress = true;
             
@@ -186,7 +186,7 @@ namespace Games.GoToPatientRunner
             _overcomeObstacleTweener = DOTween.To(
                     () => transform.position.x,
                     newPosX => transform.position = new Vector3(newPosX, transform.position.y, transform.position.z),
-                    _point.position.x,
+                    point.position.x,
                     _maxSpeed)
                 .SetSpeedBased()
                 .SetEase(Ease.Linear)
