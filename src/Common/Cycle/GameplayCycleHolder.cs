@@ -56,12 +56,10 @@ namespace Common.Cycle
                     obj.Character, obj.Disease, obj.ContentType)).ToList();
 
             // Random order comes from sorting by a fresh random key, then the first six are taken.
-            var cycle = new GameplayCycle(_gameData.CycleNumber, 
+            return new GameplayCycle(_gameData.CycleNumber, 
                 Enum.GetValues(typeof(ProductID)).Cast<ProductID>()
                     .Where(obj => obj != ProductID.None && _productConfig.GetConfigForProduct(obj).IsAvailavle)
                     .OrderBy(obj => UnityEngine.Random.Range(0, 1f)).Take(PRODUCT_COUNT_TO_COLLECT).ToList(), diseasesList, true);
-            
-            return cycle;
         }
 
         /// <summary>

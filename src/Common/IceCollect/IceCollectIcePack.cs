@@ -38,8 +38,7 @@ namespace Common.IceCollect
 			var curPos = transform.position;
 			var target = new Vector3(border.position.x, curPos.y, curPos.z);
 
-			var newPos = Vector3.MoveTowards(curPos, target, _moveSpeedByArrows * Time.deltaTime);
-			transform.position = newPos;
+			transform.position = Vector3.MoveTowards(curPos, target, _moveSpeedByArrows * Time.deltaTime);
 		}
 
 		public void AddIceCube(IceCollectIceController iceCube)

@@ -74,9 +74,7 @@ namespace Common.IceCollect
 		{
 			var startPos = _leftspawnPos.transform.position;
 			var finishPos = _rightSpawnPos.transform.position;
-			var newPos = new Vector3(Mathf.Lerp(startPos.x, finishPos.x, Random.Range(0.0f, 1.0f)), _topPos.transform.position.y, _topPos.transform.position.z);
-
-			return newPos;
+			return new Vector3(Mathf.Lerp(startPos.x, finishPos.x, Random.Range(0.0f, 1.0f)), _topPos.transform.position.y, _topPos.transform.position.z);
 		}
 	} 
 }

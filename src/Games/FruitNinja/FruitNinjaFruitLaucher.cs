@@ -72,9 +72,6 @@ namespace Games.FruitNinja
 			end.y += _topAreaBoxCollider.size.y / 2f - Random.Range(0f, _topAreaBoxCollider.size.y);
 			end.x += _topAreaBoxCollider.size.x / 2f - Random.Range(0f, _topAreaBoxCollider.size.x);
 
-			Vector3 lauchDirection = _bottomAreaBoxCollider.transform.position;
-			lauchDirection.x += (_bottomAreaBoxCollider.transform.position - begin).x;
-
 			GenericPool<FruitNinjaBaseFruit> pool = _fruitPools.GetRandomItem();
 			FruitNinjaBaseFruit fruitClone = pool.GetObjectFromPool();
 			fruitClone.ReleasePool = pool;
