@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Zenject;
+using Common.Cycle;
 
 namespace Common.ToothRemover
 {
@@ -10,7 +11,7 @@ namespace Common.ToothRemover
     /// </summary>
     public class ToothRemoverGameController : BaseHealingMinigameController
     {
-        [Inject] private readonly Cycle.GameplayCycleHolder _cycleHolder;
+        [Inject] private readonly GameplayCycleHolder _cycleHolder;
         [Inject] private readonly VoiceStepTutorialController _voiceStepTutorial;
 
         [SerializeField] private List<tk2dBaseSprite> _cheeks;
