@@ -158,8 +158,8 @@ namespace Common.CatsHealing
             }
             var towelTransform = towel.transform;
             _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingTowels>(towelTransform).transform;
-            _ghost.transform.rotation = towelTransform.rotation;
-            _ghost.transform.localScale = towelTransform.lossyScale;
+            _ghost.rotation = towelTransform.rotation;
+            _ghost.localScale = towelTransform.lossyScale;
             _ghostStartPos = towelTransform.position;
 
             // The copy keeps only its look: its towel logic and collider are removed so it takes

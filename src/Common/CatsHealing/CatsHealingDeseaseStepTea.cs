@@ -134,8 +134,8 @@ namespace Common.CatsHealing
             // The ghost is spawned as a child of the real tea and then placed at its world pose.
             _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingTea>(tea).transform;
             _ghost.position = tea.transform.position;
-            _ghost.transform.rotation = tea.transform.rotation;
-            _ghost.transform.localScale = tea.transform.lossyScale;
+            _ghost.rotation = tea.transform.rotation;
+            _ghost.localScale = tea.transform.lossyScale;
             _startPoint = _ghost.position;
 
             Destroy(_ghost.GetComponent<CatsHealingTea>());

@@ -126,7 +126,7 @@ namespace Common.CatsHealing
 
         public void ShowTutorial()
         {
-            _ghost.transform.position = _ghostStartPos - Vector3.forward * 20;
+            _ghost.position = _ghostStartPos - Vector3.forward * 20;
             _ghost.DOMove(_beds.Find(a=>a.IdCat == _idCat).transform.position - Vector3.forward * 20, 1.5f)
                 .SetDelay(1).SetEase(Ease.InOutCubic)
                 .OnStart(() => {

@@ -97,10 +97,10 @@ namespace Common.CatsHealing
             }
 
             _ghost = _diContainer.InstantiatePrefabForComponent<CatsHealingHats>(this).transform;
-            _ghost.transform.rotation = transform.rotation;
+            _ghost.rotation = transform.rotation;
             // lossyScale is used because the copy isn't parented under this hat's parent, so it
             // needs the world scale to look the same size.
-            _ghost.transform.localScale = transform.lossyScale;
+            _ghost.localScale = transform.lossyScale;
             Destroy(_ghost.GetComponent<CatsHealingHats>());
             Destroy(_ghost.GetComponent<Collider>());
             SpriteRenderer spriteRenderer = _ghost.GetComponent<SpriteRenderer>();
@@ -112,7 +112,7 @@ namespace Common.CatsHealing
         {
             // Placed 20 units toward the camera so the ghost draws in front of the real hat;
             // calling itself on complete makes the hint loop until HideTutorial kills the tween.
-            _ghost.transform.position = transform.position - Vector3.forward * 20;
+            _ghost.position = transform.position - Vector3.forward * 20;
             // The ghost waits 1 second, then takes 1.5 seconds to reach the basket; it stays
             // hidden until the move starts.
             _ghost.DOMove(_basketTarget.transform.position, 1.5f).SetDelay(1f).SetEase(Ease.InOutCubic).OnStart(() =>

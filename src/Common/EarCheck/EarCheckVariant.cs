@@ -113,7 +113,7 @@ namespace Common.EarCheck
 			}
 
 			_helpObj = Instantiate(_helpPrefab);
-			_helpObj.transform.SetParent(transform);
+			_helpObj.SetParent(transform);
 			GameObjectExtensions.SetLayerRecursively(_helpObj.gameObject, gameObject.layer);
 		}
 

@@ -61,7 +61,7 @@ namespace Common.Salve
 		public void ShowTutorial()
 		{
 			// Placed 10 units toward the camera so it is drawn in front of the real product.
-			_ghostClone.transform.position = transform.position - Vector3.forward * 10;
+			_ghostClone.position = transform.position - Vector3.forward * 10;
 			// OnComplete calls ShowTutorial again, so the move loops until HideTutorial kills the
 			// tween.
 			_ghostClone.DOMove(_instrument.Mixer.transform.position, 1.5f).SetDelay(1).SetEase(Ease.InOutCubic).OnStart(() =>

@@ -41,7 +41,7 @@ namespace Games.GoToPatientRunner
         public void Reverce()
         {
             _obstacleDetector.transform.localPosition = -_obstacleDetector.transform.localPosition;
-            _root.transform.localScale = new Vector3(-_root.localScale.x, _root.localScale.y, _root.localScale.z);
+            _root.localScale = new Vector3(-_root.localScale.x, _root.localScale.y, _root.localScale.z);
         }
         /// <summary>
         /// Plays the animation for this obstacle type. ExitObstacle should get the same type so the
