@@ -167,7 +167,7 @@ namespace Games.GoToPatientRunner
         }
 
         /// <summary>
-        /// Moves the whole group to point at the full run speed while the obstacle is being
+        /// Moves the whole group to the given point at the full run speed while the obstacle is being
         /// cleared. Its time scale follows the tap speed coefficient, so the move stops whenever
         /// the characters stop.
         /// </summary>
