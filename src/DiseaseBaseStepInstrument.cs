@@ -77,37 +77,28 @@ public class DiseaseBaseStepInstrument : DiseaseBaseStep
         if(!string.IsNullOrEmpty (_beginLine))
         {
             // The step and its instrument only start after the opening line has finished playing.
-            _soundManager.PlayVoice(_beginLine, string.Empty, () =>
-            {
-                base.StepEnter();
-                _healingCase.InitInstruments(new List<HealingInstrumentID> { _instrument.InstrumentId });
-                _instrument.InstrumentTarget = _target;
-                _instrument.EnableInstument();
-
-                _target.gameObject.SetActive(true);
-
-                // Tutor lines on begin
-                if(_beginTutorLines != null)
-                {
-                    _voiceStepTutorial.SetTutorialLines(_beginTutorLines);
-                }
-            });
+            _soundManager.PlayVoice(_beginLine, string.Empty, BeginStep);
         }
         else
         {
             // Without an opening line, the step and its instrument start at once.
-            base.StepEnter();
-            _healingCase.InitInstruments(new List<HealingInstrumentID> { _instrument.InstrumentId });
-            _instrument.InstrumentTarget = _target;
-            _instrument.EnableInstument();
+            BeginStep();
+        }
+    }
 
-            _target.gameObject.SetActive(true);
+    private void BeginStep()
+    {
+        base.StepEnter();
+        _healingCase.InitInstruments(new List<HealingInstrumentID> { _instrument.InstrumentId });
+        _instrument.InstrumentTarget = _target;
+        _instrument.EnableInstument();
 
-            // Tutor lines on begin
-            if(_beginTutorLines != null)
-            {
-                _voiceStepTutorial.SetTutorialLines(_beginTutorLines);
-            }
+        _target.gameObject.SetActive(true);
+
+        // Tutor lines on begin
+        if(_beginTutorLines != null)
+        {
+            _voiceStepTutorial.SetTutorialLines(_beginTutorLines);
         }
     }
 
