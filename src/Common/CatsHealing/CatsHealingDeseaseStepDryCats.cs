@@ -166,8 +166,7 @@ namespace Common.CatsHealing
             // no clicks, and it is drawn at half alpha.
             Destroy(_ghost.GetComponent<CatsHealingTowels>());
             Destroy(_ghost.GetComponent<Collider>());
-            var tk2dSprite = _ghost.GetComponent<tk2dBaseSprite>();
-            tk2dSprite.SetAlpha(0.5f);
+            _ghost.GetComponent<tk2dBaseSprite>().SetAlpha(0.5f);
         }
 
         public void ShowTutorial() {

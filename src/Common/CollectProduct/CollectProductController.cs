@@ -370,8 +370,7 @@ namespace Common.CollectProduct
                 // 0.6.
                 var totalCount = (float) _cycleHolder.CurrentCycle.ProductsToCollect.Count;
                 var collectedCount = totalCount - _productsToCollect.Count;
-                var value = collectedCount / totalCount;
-                _progressBarController.UpdateProgressBar(value, _productsToCollect.Count.ToString());
+                _progressBarController.UpdateProgressBar(collectedCount / totalCount, _productsToCollect.Count.ToString());
             }
         }
 

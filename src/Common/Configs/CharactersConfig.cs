@@ -107,9 +107,7 @@ namespace Common.Configs
 
       // Shuffles the picks so the play order does not follow the content-type order in which they
       // were chosen.
-      result = result.OrderBy(res => Random.Range(0f, 1f)).ToList();
-      
-      return result;
+      return result.OrderBy(res => Random.Range(0f, 1f)).ToList();
     }
   }
 }

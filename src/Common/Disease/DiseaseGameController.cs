@@ -88,7 +88,7 @@ namespace Common.Disease
         {
             // Marks healed the cycle entry whose Character equals the current character; First
             // throws if none match.
-            _cycleHolder.CurrentCycle.DiseaseConfigs.First((obj) => { return obj.Character == _cycleHolder.CurrentCycle.CurrentCharacter; }).Healed = true;
+            _cycleHolder.CurrentCycle.DiseaseConfigs.First(obj => obj.Character == _cycleHolder.CurrentCycle.CurrentCharacter).Healed = true;
             
             if (_productsConfigHolder.AllProductsUnlocked)
             {
