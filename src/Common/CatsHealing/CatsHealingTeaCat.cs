@@ -18,7 +18,7 @@ namespace Common.CatsHealing
 
         public event Action OnTakedTea = () => { };
 
-        public event Action<CatsHealingTeaCat> OnClick = (CatsHealingTeaCat a) => { };
+        public event Action<CatsHealingTeaCat> OnClick = a => { };
         
         [Inject] private VoiceStepTutorialController _voiceStepTutorial;
         [Inject] private SoundManager _soundManager;

@@ -25,7 +25,7 @@ namespace Common.CatsHealing
 
         public event Action OnDryed = () => { };
 
-        public event Action<CatsHealingTowelsCat> OnClick = (CatsHealingTowelsCat a) => { };
+        public event Action<CatsHealingTowelsCat> OnClick = a => { };
 
         public event Action OnGetTowel = () => { };
 
