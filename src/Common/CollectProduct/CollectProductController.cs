@@ -392,8 +392,8 @@ namespace Common.CollectProduct
                     DestroyImmediate(_bubbleProduct.gameObject);
                 }
                 // Read at completion time, so it reflects the list after the latest removal.
-                var newProduct = _productBubblePrefabs.Find(obj => obj.ProductId == _productsToCollect.First());
-                _bubbleProduct = Instantiate(newProduct);
+                var bubblePrefab = _productBubblePrefabs.Find(obj => obj.ProductId == _productsToCollect.First());
+                _bubbleProduct = Instantiate(bubblePrefab);
                 // The first request chains intro voice, tutorial line, then the ingredient name;
                 // later requests only say the name. The tutorial line is registered for repeats
                 // only after the chain finishes.
@@ -405,7 +405,7 @@ namespace Common.CollectProduct
                                                                                                     "Collecting",
                                                                                                     () =>
                                                                                                     {
-                                                                                                        _soundManager.PlayVoice("v_i_" + newProduct.ProductId,
+                                                                                                        _soundManager.PlayVoice("v_i_" + bubblePrefab.ProductId,
                                                                                                                                 "Collecting",
                                                                                                                                 () =>
                                                                                                                                 {
@@ -416,7 +416,7 @@ namespace Common.CollectProduct
                 }
                 else
                 {
-                    _soundManager.PlayVoice("v_i_" + newProduct.ProductId, "Collecting", () =>
+                    _soundManager.PlayVoice("v_i_" + bubblePrefab.ProductId, "Collecting", () =>
                     {
                         _voiceStepTutorial.SetTutorialLines(new List<string>(){_tutor});
                     });
