@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Instrument case that slides between two pivots. _isShowing and _isHiding mark tweens in
-/// progress, and _showing means it is fully shown.
+/// progress, and _isShown means it is fully shown.
 /// </summary>
 public class HealingCase : MonoBehaviour
 {
@@ -25,7 +25,7 @@ public class HealingCase : MonoBehaviour
 
     private bool _isHiding;
 
-    private bool _showing;
+    private bool _isShown;
 
     private Action _onHide;
 
@@ -66,7 +66,7 @@ public class HealingCase : MonoBehaviour
     /// </summary>
     public void InitEmptyCase()
     {
-        if (_showing)
+        if (_isShown)
         {
             ActivateCaseTarget();
             return;
@@ -98,7 +98,7 @@ public class HealingCase : MonoBehaviour
     {
         // If the case is shown or showing, it hides first and reapplies the instruments
         // afterwards.
-        if (_isShowing || _showing)
+        if (_isShowing || _isShown)
         {
             _onHide = delegate
             {
@@ -165,7 +165,7 @@ public class HealingCase : MonoBehaviour
        }).OnComplete(() =>
        {
            _isShowing = false;
-           _showing = true;
+           _isShown = true;
 
             if(_onShow != null)
            {
@@ -184,12 +184,12 @@ public class HealingCase : MonoBehaviour
             _isShowing = false;
         }
 
-        _showing = false;
+        _isShown = false;
         _isHiding = true;
 
         transform.DOMove(_hidePivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnStart(() =>
        {
-           _showing = false;
+           _isShown = false;
            _isHiding = true;
        }).OnComplete(() =>
        {
