@@ -76,15 +76,15 @@ public class PopupTablet : PopupScreenFullscreen
 	{
 		// The close button shows only in the main menu; everywhere else the exit cycle button
 		// shows.
-		var state = _levelChanger.CurrentLevel == LevelId.MainMenu;
+		var isMainMenu = _levelChanger.CurrentLevel == LevelId.MainMenu;
 
-		if (_popupCloseButton.gameObject.activeSelf != state)
+		if (_popupCloseButton.gameObject.activeSelf != isMainMenu)
 		{
-			_popupCloseButton.gameObject.SetActive(state);
+			_popupCloseButton.gameObject.SetActive(isMainMenu);
 		}
-		if (_exitCycleButton.gameObject.activeSelf != !state)
+		if (_exitCycleButton.gameObject.activeSelf != !isMainMenu)
 		{
-			_exitCycleButton.gameObject.SetActive(!state);
+			_exitCycleButton.gameObject.SetActive(!isMainMenu);
 		}
 	}
 

@@ -60,14 +60,14 @@ public class ProductsConfigHolder : IInitializable
         // Locked products are grouped by OpenCycleNumber and the group with the lowest number is
         // taken. For example, once Strawberry and Blueberry (cycle 1) are unlocked, the choice is
         // between AppleYellow and JarOfCherry.
-        var productForUnlockOrderedByOpenCycleNumber = prodForUnlock
+        var earliestCycleProducts = prodForUnlock
          .GroupBy(product => product.OpenCycleNumber)
          .OrderBy(group => group.Key)
          .First();
 
         // One product from the earliest cycle is chosen at random, so order within a cycle is not
         // fixed.
-        return productForUnlockOrderedByOpenCycleNumber
+        return earliestCycleProducts
          .ToList()
          .GetRandomItem();
     }

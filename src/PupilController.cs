@@ -42,12 +42,12 @@ public class PupilController : MonoBehaviour
             return;
         }
 
-        var target = _target.position - _pupilParent.position;
-        target.z = 0;
+        var direction = _target.position - _pupilParent.position;
+        direction.z = 0;
         // Turns the parent's up axis toward the target in the screen plane. The pupil then slides
         // along that axis by distance × _lookCoef, capped at _maxOffset, e.g. 5 × 0.1 = 0.5.
-        _pupilParent.up = target;
+        _pupilParent.up = direction;
         
-        _pupil.localPosition = Vector3.up * Mathf.Clamp(target.magnitude * _lookCoef, 0, _maxOffset); 
+        _pupil.localPosition = Vector3.up * Mathf.Clamp(direction.magnitude * _lookCoef, 0, _maxOffset); 
     }
 }
