@@ -18,9 +18,9 @@ public class MainCameraController : MonoBehaviour
 
     private Tweener _zoomTweener;
 
-    public Tweener Move(Transform targetPos, float time = 0.5f)
+    public Tweener Move(Transform target, float time = 0.5f)
     {
-        return Move(targetPos.position, time);
+        return Move(target.position, time);
     }
 
     public Tweener Move(Vector3 targetPos, float time = 0.5f)

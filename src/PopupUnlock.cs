@@ -49,12 +49,12 @@ public class PopupUnlock : PopupScreenWindow
         {
             var cycleNumber = _gameData.CycleNumber;
 
-            for (var c = 0; c < _unlockInstruments.Count; c++)
+            for (var i = 0; i < _unlockInstruments.Count; i++)
             {
                 // Only the tool pack whose UnlockCycle matches the current cycle number is shown.
-                if (_unlockInstruments[c].gameObject.activeSelf != (cycleNumber == _unlockInstruments[c].UnlockCycle))
+                if (_unlockInstruments[i].gameObject.activeSelf != (cycleNumber == _unlockInstruments[i].UnlockCycle))
                 {
-                    _unlockInstruments[c].gameObject.SetActive(cycleNumber == _unlockInstruments[c].UnlockCycle);
+                    _unlockInstruments[i].gameObject.SetActive(cycleNumber == _unlockInstruments[i].UnlockCycle);
                 }
             }
 
