@@ -54,7 +54,7 @@ public class RunnerCharacterEyesAnimation : MonoBehaviour
         {
             _runnerEyesState = RunnerEyesState.isClosing;
             // Closing time scales with distance left: from y = 1 it is (1 - 0.4) * 0.05 = 0.03 s.
-            animation = _spriteOpenening.DOScaleY(.4f, (_spriteOpenening.localScale.y / 1 - .4f) * .05f).SetEase(Ease.Linear).OnComplete(() =>
+            animation = _spriteOpenening.DOScaleY(.4f, (_spriteOpenening.localScale.y - .4f) * .05f).SetEase(Ease.Linear).OnComplete(() =>
             {
                 _runnerEyesState = RunnerEyesState.isClose;
                 _closedEyes.gameObject.SetActive(true);
