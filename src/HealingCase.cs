@@ -159,10 +159,7 @@ public class HealingCase : MonoBehaviour
         _isShowing = true;
 
         // The tween is speed-based at 10 units per second, so its duration grows with distance.
-        transform.DOMove(_showPivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnStart(() =>
-       {
-           _isShowing = true;
-       }).OnComplete(() =>
+        transform.DOMove(_showPivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnComplete(() =>
        {
            _isShowing = false;
            _isShown = true;
@@ -187,11 +184,7 @@ public class HealingCase : MonoBehaviour
         _isShown = false;
         _isHiding = true;
 
-        transform.DOMove(_hidePivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnStart(() =>
-       {
-           _isShown = false;
-           _isHiding = true;
-       }).OnComplete(() =>
+        transform.DOMove(_hidePivot.position, 10.0f).SetSpeedBased().SetEase(Ease.OutCubic).OnComplete(() =>
        {
            _isHiding = false;
            DeactivateCaseTarget();
